@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace TorroNia
+{
+    /// <summary>
+    /// BaseEventArgs 派生类
+    /// 本事件为UI引导事件
+    /// </summary>
+    public class UIGuideArgs : BaseEventArgs
+    {
+       
+        /// <summary>
+        /// id defaults to 0 when the publisher does not set it.
+        /// </summary>
+        public int id;
+
+        public UIGuideArgs() : base()
+        {
+        }
+        // 本派生类静态字段
+        public static int EventId = typeof(UIGuideArgs).GetHashCode();
+    }
+}

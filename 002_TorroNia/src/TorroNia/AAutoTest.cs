@@ -1,0 +1,6 @@
+namespace TorroNia
+{
+    public class AAutoTest : System.Attribute
+    {
+    }
+}
