@@ -5,45 +5,6 @@ using System.Net.Sockets;
 namespace TorroNia
 {
     /// <summary>
-    /// 数据缓存， 用于保证全部接受
-    /// </summary>
-    public struct BufferInfo
-    {
-        /// <summary>
-        /// How many bytes the current read expects and how many have arrived, since one read may
-        /// return fewer.
-        /// </summary>
-        public int nBufferSize;
-        public int nReadSize;
-    }
-
-    /// <summary>
-    /// 连接状态
-    /// </summary>
-    public enum eNetState
-    {
-        NS_None,                // 没有处于任何连接状态。
-        NS_Connecting,          // 正在连接
-        NS_ConnectSuccessed,    // 连接成功
-        NS_ConnectFailed,       // 连接失败
-        NS_ConnectDropped,      // 掉线
-        NS_Working,             // 处于工作状态
-        NS_AgaionConnect        // 重新链接状态
-    }
-
-    /// <summary>
-    /// 网络错误模式
-    /// </summary>
-    public enum eNetError
-    {
-        NE_ReadBufferOverflow,  // ReadBuffer溢出
-        NE_WriteBufferOverflow, // WriteBuffer溢出
-        NE_OutOfWorking,        // 在非工作状态下进行通信
-        NE_WriteException       // 网络写入异常
-    }
-
-
-    /// <summary>
     /// Buffer is the connector's shared receive buffer; only the first BufferSize bytes belong to
     /// this message, and it is overwritten by the next one.
     /// </summary>

@@ -1,4 +1,3 @@
-using pb;
 using System;
 using TorroNia;
 using UnityEngine;

@@ -58,9 +58,9 @@ namespace TorroNia
             // Keeps the manager and its children alive across scene loads.
             DontDestroyOnLoad(this.gameObject);
             // Each child goes under main when main is set, otherwise under this object.
-            CreateChild(ref main, "effect");
-            CreateChild(ref main, "entity");
-            CreateChild(ref main, "main");
+            effect = CreateChild(main, "effect");
+            entity = CreateChild(main, "entity");
+            main = CreateChild(main, "main");
 
             // Runs before the mode check below, so a subclass can add Ma or change isQueueInitMa
             // here first.
@@ -83,7 +83,7 @@ namespace TorroNia
             }
         }
 
-        private void CreateChild(ref Transform go, string goName)
+        private Transform CreateChild(Transform go, string goName)
         {
             Transform g = new GameObject().transform;
             g.name = goName;
@@ -95,6 +95,7 @@ namespace TorroNia
             {
                 g.SetParent(go);
             }
+            return g;
         }
 
         /// <summary>
@@ -150,7 +151,7 @@ namespace TorroNia
         {
             // Polls every 0.5 s, as in Start, and calls onComplete when all are ready or the time
             // limit is reached.
-            StartCoroutine(CheckInit(systemMaList, onComplete));
+            StartCoroutine(CheckInit(systemMaList, isQueueInitSystem, onComplete));
         }
 
         /// <summary>
@@ -214,7 +215,7 @@ namespace TorroNia
         {
             // Start runs after every Awake in the scene, so maList already holds what the Awake
             // scan found.
-            StartCoroutine(CheckInit(maList, OnTorroNiaInitComplete));
+            StartCoroutine(CheckInit(maList, isQueueInitMa, OnTorroNiaInitComplete));
         }
 
         /// <summary>
@@ -224,18 +225,18 @@ namespace TorroNia
         /// <param name="list"></param>
         /// <param name="onComplete"></param>
         /// <returns></returns>
-        IEnumerator CheckInit(List<IMa> list, System.Action onComplete = null)
+        IEnumerator CheckInit(List<IMa> list, bool isQueue, System.Action onComplete = null)
         {
             while (true)
             {
                 yield return new WaitForSeconds(0.5f);
-                if (isQueueInitMa)//队列初始化
+                if (isQueue)//队列初始化
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
                         IMa ma = list[i];
                         initTime = 0;
-                        if (!isInit)//不支持非必须玛重复调用初始化，为了效率
+                        if (!ma.IsInit)//不支持非必须玛重复调用初始化，为了效率
                         {
                             ma.Init();
                         }
@@ -254,6 +255,7 @@ namespace TorroNia
                             }
                         }
                     }
+                    break;
                 }
                 else
                 {

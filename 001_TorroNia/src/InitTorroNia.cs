@@ -9,7 +9,7 @@ namespace TorroNia
         /// 项目初始化时间，在场景加载之前
         /// </summary>
         /// <returns></returns>
-        public void InitTorroNiaAsset()
+        public static void InitTorroNiaAsset()
         {
             TextAsset asset = Resources.Load<TextAsset>("TorroNiaAsset");
             // If TorroNiaAsset is missing from Resources, nothing is read.

@@ -1,4 +1,3 @@
-using TorroNia.Protocol;
 
 namespace TorroNia
 {

@@ -38,6 +38,7 @@ namespace TorroNia
                 return;
             }
             isInit = true;
+            mIsSendServer = true;
             errorRepetion.Clear();
             // Removing before adding keeps the handler attached only once.
             Application.logMessageReceived -= OnLogError;

@@ -80,32 +80,4 @@ namespace TorroNia
         }
     }
 
-    /// <summary>
-    /// Every physics interface extends IPhysicsParentDelivery, and its method signature matches
-    /// Unity's trigger or collision message.
-    /// </summary>
-    public interface IPhysicsTriggerEnter : IPhysicsParentDelivery
-    {
-        void OnTriggerEnter(Collider other);
-    }
-    public interface IPhysicsTriggerExit : IPhysicsParentDelivery
-    {
-        void OnTriggerExit(Collider other);
-    }
-    public interface IPhysicsTriggerStay : IPhysicsParentDelivery
-    {
-        void OnTriggerStay(Collider other);
-    }
-    public interface IPhysicsCollisionEnter : IPhysicsParentDelivery
-    {
-        void OnCollisionEnter(Collision other);
-    }
-    public interface IPhysicsCollisionExit : IPhysicsParentDelivery
-    {
-        void OnCollisionExit(Collision other);
-    }
-    public interface IPhysicsCollisionStay : IPhysicsParentDelivery
-    {
-        void OnCollisionStay(Collision other);
-    }
 }

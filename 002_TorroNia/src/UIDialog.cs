@@ -1,6 +1,4 @@
-using QFramework;
 using TorroNia;
-using TorroNia.Logging;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System;
 using System.Reflection;
 using System.Data;
 using UnityEngine;
-using TorroNia.Example;
 
 namespace TorroNia
 {

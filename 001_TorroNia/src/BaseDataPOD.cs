@@ -1,0 +1,10 @@
+namespace TorroNia
+{
+    /// <summary>
+    /// Plain data base class held by BaseDataMB.
+    /// </summary>
+    [System.Serializable]
+    public class BaseDataPOD
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace TorroNia
+{
+    /// <summary>
+    /// The kind of a queued resource request (PLResourceRequest.type).
+    /// </summary>
+    public enum EResourceType
+    {
+        Resource = 0,
+    }
+}

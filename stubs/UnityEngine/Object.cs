@@ -1,0 +1,367 @@
+// Stand-in for the Unity engine, written for this project: objects, game objects, components and their messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+    public enum Space { World, Self }
+
+    public class Object
+    {
+        static int sNextId;
+        readonly int mId = ++sNextId;
+        internal bool mDestroyed;
+        string mName = "";
+
+        public virtual string name { get => mName; set => mName = value; }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() => mId;
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.mDestroyed;
+        public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && mDestroyed;
+        public override int GetHashCode() => mId;
+        public override string ToString() => mDestroyed ? "null" : name + " (" + GetType().FullName + ")";
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            T t = (T)Clone(original, null, false);
+            Transform tr = (t as GameObject)?.transform ?? (t as Component)?.transform;
+            if (tr != null) { tr.position = position; tr.rotation = rotation; }
+            return t;
+        }
+        public static Object Instantiate(Object original) => Clone(original, null, false);
+
+        static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject srcGo = (original as GameObject) ?? (original as Component)?.gameObject;
+            if (srcGo == null)
+            {
+                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                Cloner.CopyFields(original, copy, new Dictionary<Object, Object>());
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject clone = Cloner.CloneTree(srcGo, map);
+            clone.name = srcGo.name + "(Clone)";
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component) Cloner.CopyFields(pair.Key, pair.Value, map);
+            if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
+            clone.transform.mIsAssetRoot = false;
+            World.Activate(clone);
+            return original is GameObject ? clone : map[original];
+        }
+
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (obj == null) return;
+            if (t > 0f) World.DelayedDestroy(obj, Time.time + t);
+            else World.PendingDestroy(obj);
+        }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => World.DestroyNow(obj);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            Transform tr = (target as GameObject)?.transform ?? (target as Component)?.transform;
+            if (tr != null) tr.root.mDontDestroy = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>();
+            foreach (var go in World.sObjects.ToList())
+            {
+                if (go.mDestroyed || !go.activeInHierarchy || go.transform.IsAsset) continue;
+                if (type.IsInstanceOfType(go)) list.Add(go);
+                foreach (var c in go.mComponents)
+                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
+            }
+            return list.ToArray();
+        }
+    }
+
+    static class Cloner
+    {
+        internal static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        {
+            var go = new GameObject(src.name, true);
+            go.mActiveSelf = src.mActiveSelf;
+            go.layer = src.layer;
+            go.tag = src.tag;
+            map[src] = go;
+            Transform st = src.transform, dt = go.transform;
+            if (st is RectTransform srt) ((RectTransform)dt.SwapToRect()).CopyRect(srt);
+            dt = go.transform;
+            dt.mLocalPosition = st.mLocalPosition; dt.mLocalRotation = st.mLocalRotation; dt.mLocalScale = st.mLocalScale;
+            map[st] = dt;
+            foreach (var c in src.mComponents)
+            {
+                if (c is Transform) continue;
+                var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                nc.mGameObject = go;
+                go.mComponents.Add(nc);
+                map[c] = nc;
+            }
+            foreach (var child in st.mChildren)
+            {
+                var cc = CloneTree(child.gameObject, map);
+                cc.transform.mParent = dt;
+                dt.mChildren.Add(cc.transform);
+            }
+            return go;
+        }
+
+        static bool Serialized(FieldInfo f) =>
+            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized &&
+            (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+
+        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+        {
+            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (t.Assembly == typeof(Object).Assembly ? !f.IsStatic : Serialized(f)) f.SetValue(dst, CloneValue(f.GetValue(src), map));
+            if (src is Behaviour sb) ((Behaviour)dst).mEnabled = sb.mEnabled;
+        }
+
+        static object CloneValue(object v, Dictionary<Object, Object> map)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            Type t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
+            if (v is Array arr)
+            {
+                var na = Array.CreateInstance(t.GetElementType(), arr.Length);
+                for (int i = 0; i < arr.Length; i++) na.SetValue(CloneValue(arr.GetValue(i), map), i);
+                return na;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var nl = (IList)Activator.CreateInstance(t);
+                foreach (var e in (IList)v) nl.Add(CloneValue(e, map));
+                return nl;
+            }
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
+            {
+                object copy = Activator.CreateInstance(t, true);
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (Serialized(f)) f.SetValue(copy, CloneValue(f.GetValue(v), map));
+                return copy;
+            }
+            return v;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    }
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)]
+    public class PropertyAttribute : Attribute { }
+    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethod : Attribute
+    {
+        public RuntimeInitializeOnLoadMethod() { }
+        public RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType loadType) { }
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> mComponents = new List<Component>();
+        internal bool mActiveSelf = true;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false)
+        {
+            World.Activate(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool noActivate)
+        {
+            this.name = name;
+            var tr = new Transform { mGameObject = this };
+            mComponents.Add(tr);
+            World.sObjects.Add(this);
+        }
+
+        public Transform transform => (Transform)mComponents[0];
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool activeSelf => mActiveSelf;
+        public bool activeInHierarchy => !mDestroyed && mActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool CompareTag(string t) => tag == t;
+
+        public void SetActive(bool value)
+        {
+            if (mActiveSelf == value) return;
+            bool was = activeInHierarchy;
+            mActiveSelf = value;
+            if (!was && activeInHierarchy) World.Activate(this);
+            else if (was && !activeInHierarchy) World.Deactivate(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
+                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+            if (type == typeof(RectTransform))
+                return transform as RectTransform ?? transform.SwapToRect();
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.mGameObject = this;
+            mComponents.Add(c);
+            if (activeInHierarchy && !transform.IsAsset) World.Wake(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => mComponents.FirstOrDefault(c => !c.mDestroyed && type.IsInstanceOfType(c));
+        public Component GetComponent(string type) => mComponents.FirstOrDefault(c => !c.mDestroyed && c.GetType().Name == type);
+        public T[] GetComponents<T>() => mComponents.Where(c => !c.mDestroyed && c is T).Cast<T>().ToArray();
+        public Component[] GetComponents(Type type) => mComponents.Where(c => !c.mDestroyed && type.IsInstanceOfType(c)).ToArray();
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            Collect(this, type, includeInactive, list);
+            return list.ToArray();
+        }
+        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            list.AddRange(go.GetComponents(type));
+            foreach (var child in go.transform.mChildren.ToList()) Collect(child.gameObject, type, includeInactive, list);
+        }
+        public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in World.sObjects.ToList())
+                if (!go.mDestroyed && go.activeInHierarchy && !go.transform.IsAsset && (go.name == name || go.transform.GetPath().EndsWith("/" + name.TrimStart('/')))) return go;
+            return null;
+        }
+
+        public void SendMessage(string methodName, object value = null)
+        {
+            foreach (var c in mComponents.ToList()) World.Call(c, methodName, value);
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject mGameObject;
+        public GameObject gameObject => mGameObject;
+        public Transform transform => mGameObject?.transform;
+        public override string name { get => mGameObject.name; set => mGameObject.name = value; }
+        public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
+        public bool CompareTag(string t) => mGameObject.CompareTag(t);
+
+        public T GetComponent<T>() => mGameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
+        public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
+        public bool TryGetComponent<T>(out T component) => mGameObject.TryGetComponent(out component);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => mGameObject.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>(bool includeInactive = false) => mGameObject.GetComponentInParent<T>(includeInactive);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => mGameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName, object value = null) => mGameObject.SendMessage(methodName, value);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool mEnabled = true;
+        public bool enabled
+        {
+            get => mEnabled;
+            set
+            {
+                if (mEnabled == value) return;
+                mEnabled = value;
+                if (mGameObject == null || !mGameObject.activeInHierarchy || transform.IsAsset) return;
+                if (value) World.Wake(this);
+                else World.Call(this, "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled => mEnabled && mGameObject != null && mGameObject.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            World.sCoroutines.Add(co);
+            co.MoveNext();
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.mDone = true; }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in World.sCoroutines) if (co.mRoutine == routine) co.mDone = true;
+        }
+        public void StopAllCoroutines()
+        {
+            foreach (var co in World.sCoroutines) if (co.mOwner == this) co.mDone = true;
+        }
+        public static void print(object message) => Debug.Log(message);
+    }
+}

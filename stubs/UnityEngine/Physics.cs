@@ -1,0 +1,255 @@
+// Stand-in for the Unity engine, written for this project: plain geometric physics and navigation (axis-aligned bounds, walkable rectangles).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Vector3 center { get; set; }
+        internal virtual Vector3 Extents => Vector3.zero;
+        public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(Extents * 2f, Abs(transform.lossyScale)));
+        static Vector3 Abs(Vector3 v) => new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Vector3 Extents => size * 0.5f;
+    }
+    public class SphereCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override Vector3 Extents => Vector3.one * radius;
+    }
+    public class CapsuleCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        internal override Vector3 Extents => new Vector3(radius, height / 2f, radius);
+    }
+    public class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public Vector3 velocity { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; set; }
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+        public Vector3 relativeVelocity { get; set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Transform transform => collider?.transform;
+        public float distance { get; set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+
+        /// <summary>Sweeps a box of half extents e along the ray against every enabled collider's bounds.</summary>
+        static bool Sweep(Vector3 origin, Vector3 extents, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            hit = default;
+            direction = direction.normalized;
+            float best = float.MaxValue;
+            foreach (var c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                Vector3 min = b.min - extents, max = b.max + extents;
+                float tMin = 0f, tMax = maxDistance;
+                bool miss = false;
+                Vector3 normal = Vector3.zero;
+                for (int i = 0; i < 3 && !miss; i++)
+                {
+                    if (Mathf.Abs(direction[i]) < 1e-8f) { if (origin[i] < min[i] || origin[i] > max[i]) miss = true; continue; }
+                    float t1 = (min[i] - origin[i]) / direction[i], t2 = (max[i] - origin[i]) / direction[i];
+                    float sign = -1f;
+                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; sign = 1f; }
+                    if (t1 > tMin) { tMin = t1; normal = Vector3.zero; normal[i] = sign; }
+                    tMax = Mathf.Min(tMax, t2);
+                    if (tMin > tMax) miss = true;
+                }
+                if (miss || tMin >= best) continue;
+                best = tMin;
+                hit = new RaycastHit { collider = c, distance = tMin, point = origin + direction * tMin, normal = normal };
+            }
+            return hit.collider != null;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Sweep(origin, Vector3.zero, direction, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Sweep(ray.origin, Vector3.zero, ray.direction, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Sweep(origin, Vector3.zero, direction, out _, maxDistance, layerMask);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Sweep(origin, Vector3.one * radius, direction, out hitInfo, maxDistance, layerMask);
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Sweep(center, halfExtents, direction, out hitInfo, maxDistance, layerMask);
+    }
+}
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public class NavMeshPath
+    {
+        public Vector3[] corners { get; internal set; } = new Vector3[0];
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+        public void ClearCorners() => corners = new Vector3[0];
+        public int GetCornersNonAlloc(Vector3[] results) { int n = Math.Min(results.Length, corners.Length); Array.Copy(corners, results, n); return n; }
+    }
+
+    /// <summary>Walkable rectangles on the ground plane (x, z), each with an area index, that the host adds.</summary>
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+        internal struct Area { public Rect rect; public float y; public int area; }
+        internal static readonly List<Area> sAreas = new List<Area>();
+
+        /// <summary>Host call: adds a walkable rectangle from (minX, minZ) to (maxX, maxZ) at height y.</summary>
+        public static void AddWalkableArea(float minX, float minZ, float maxX, float maxZ, float y = 0f, int area = 0)
+            => sAreas.Add(new Area { rect = new Rect(minX, minZ, maxX - minX, maxZ - minZ), y = y, area = area });
+        public static void ClearWalkableAreas() => sAreas.Clear();
+
+        static IEnumerable<Area> Allowed(int mask) => sAreas.Where(a => (mask & (1 << a.area)) != 0);
+        static Vector3 Closest(Area a, Vector3 p) => new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax));
+        static bool Inside(Area a, Vector3 p) => p.x >= a.rect.xMin - 1e-4f && p.x <= a.rect.xMax + 1e-4f && p.z >= a.rect.yMin - 1e-4f && p.z <= a.rect.yMax + 1e-4f;
+        static bool OnMesh(Vector3 p, int mask) => Allowed(mask).Any(a => Inside(a, p));
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { distance = float.PositiveInfinity, position = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity) };
+            foreach (var a in Allowed(areaMask))
+            {
+                Vector3 c = Closest(a, sourcePosition);
+                float d = Vector3.Distance(c, sourcePosition);
+                if (d <= maxDistance && d < hit.distance) hit = new NavMeshHit { position = c, distance = d, normal = Vector3.up, mask = 1 << a.area, hit = true };
+            }
+            return hit.hit;
+        }
+
+        /// <summary>Walks the segment on the mesh; true, with the last point on the mesh, if it leaves the mesh first.</summary>
+        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
+        {
+            Vector3 last = sourcePosition;
+            int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(sourcePosition, targetPosition) / 0.05f));
+            for (int i = 0; i <= steps; i++)
+            {
+                Vector3 p = Vector3.Lerp(sourcePosition, targetPosition, (float)i / steps);
+                if (!OnMesh(p, areaMask))
+                {
+                    hit = new NavMeshHit { position = last, distance = Vector3.Distance(sourcePosition, last), hit = true, normal = (last - p).normalized };
+                    return true;
+                }
+                last = p;
+            }
+            hit = new NavMeshHit { position = targetPosition, distance = Vector3.Distance(sourcePosition, targetPosition) };
+            return false;
+        }
+
+        /// <summary>The nearest point on the boundary of the walkable region around the position.</summary>
+        public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
+        {
+            hit = default;
+            if (!SamplePosition(sourcePosition, out NavMeshHit start, float.PositiveInfinity, areaMask)) return false;
+            Vector3 p = start.position;
+            float best = float.PositiveInfinity;
+            foreach (var a in Allowed(areaMask))
+            {
+                Vector3[] edges =
+                {
+                    new Vector3(a.rect.xMin, a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax)), new Vector3(a.rect.xMax, a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax)),
+                    new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, a.rect.yMin), new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, a.rect.yMax),
+                };
+                foreach (var e in edges)
+                {
+                    Vector3 outward = e + (e - Closest(a, p)).normalized * 0.01f;
+                    bool boundary = (e - p).sqrMagnitude < 1e-8f ? !OnMesh(e + new Vector3(0.01f, 0, 0), areaMask) || !OnMesh(e - new Vector3(0.01f, 0, 0), areaMask) || !OnMesh(e + new Vector3(0, 0, 0.01f), areaMask) || !OnMesh(e - new Vector3(0, 0, 0.01f), areaMask) : !OnMesh(outward, areaMask);
+                    float d = Vector3.Distance(e, p);
+                    if (boundary && d < best) { best = d; hit = new NavMeshHit { position = e, distance = d, hit = true, normal = Vector3.up }; }
+                }
+            }
+            return hit.hit;
+        }
+
+        /// <summary>
+        /// Corners from the start through the shared parts of the rectangles to the end: complete when the end is
+        /// reached, partial to the reachable point nearest the end, false when the start is not on the mesh.
+        /// </summary>
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.ClearCorners();
+            path.status = NavMeshPathStatus.PathInvalid;
+            var areas = Allowed(areaMask).ToList();
+            int start = areas.FindIndex(a => Inside(a, sourcePosition) && Mathf.Abs(a.y - sourcePosition.y) <= 1f);
+            if (start < 0) return false;
+            var prev = new Dictionary<int, int> { [start] = -1 };
+            var queue = new Queue<int>();
+            queue.Enqueue(start);
+            while (queue.Count > 0)
+            {
+                int i = queue.Dequeue();
+                for (int j = 0; j < areas.Count; j++)
+                    if (!prev.ContainsKey(j) && Touch(areas[i].rect, areas[j].rect)) { prev[j] = i; queue.Enqueue(j); }
+            }
+            int goal = prev.Keys.FirstOrDefault(k => Inside(areas[k], targetPosition) && Mathf.Abs(areas[k].y - targetPosition.y) <= 1f);
+            bool complete = Inside(areas[goal], targetPosition) && Mathf.Abs(areas[goal].y - targetPosition.y) <= 1f;
+            Vector3 end = targetPosition;
+            if (!complete)
+            {
+                goal = prev.Keys.OrderBy(k => Vector3.Distance(Closest(areas[k], targetPosition), targetPosition)).First();
+                end = Closest(areas[goal], targetPosition);
+            }
+            var chain = new List<int>();
+            for (int k = goal; k >= 0; k = prev[k]) chain.Insert(0, k);
+            var corners = new List<Vector3> { sourcePosition };
+            for (int k = 0; k + 1 < chain.Count; k++)
+            {
+                Rect a = areas[chain[k]].rect, b = areas[chain[k + 1]].rect;
+                float x0 = Mathf.Max(a.xMin, b.xMin), x1 = Mathf.Min(a.xMax, b.xMax), z0 = Mathf.Max(a.yMin, b.yMin), z1 = Mathf.Min(a.yMax, b.yMax);
+                Vector3 from = corners[corners.Count - 1];
+                corners.Add(new Vector3(Mathf.Clamp(Mathf.Lerp(from.x, end.x, 0.5f), x0, x1), areas[chain[k + 1]].y, Mathf.Clamp(Mathf.Lerp(from.z, end.z, 0.5f), z0, z1)));
+            }
+            corners.Add(end);
+            path.corners = corners.ToArray();
+            path.status = complete ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathPartial;
+            return true;
+        }
+
+        static bool Touch(Rect a, Rect b) => a.xMin <= b.xMax && b.xMin <= a.xMax && a.yMin <= b.yMax && b.yMin <= a.yMax;
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public Vector3 destination { get; set; }
+        public float speed { get; set; } = 3.5f;
+        public bool isStopped { get; set; }
+        public bool SetDestination(Vector3 target) { destination = target; return true; }
+    }
+}
