@@ -48,7 +48,7 @@ namespace TorroNia
                 if (arrNum[j] == tmp)
                 {
                     tmp = ra.Next(minValue, maxValue);
-                    GetNum(arrNum, tmp, minValue, maxValue, ra);
+                    return GetNum(arrNum, tmp, minValue, maxValue, ra);
                 }
             }
             return tmp;
@@ -119,10 +119,9 @@ namespace TorroNia
                 return false;
             if (ratio == 1)
                 return true;
-            // Next's upper bound is exclusive, so the hit chance is 1/(ratio-1). For example,
-            // ratio 5 draws 1..4 and hits 1 in 4. With ratio 2 it always hits, and a negative
-            // ratio throws.
-            return random.Next(1, ratio) == 1;
+            // Draws 1..ratio, so the hit chance is 1/ratio. For example, ratio 5 hits 1 in 5. A
+            // negative ratio throws.
+            return random.Next(1, ratio + 1) == 1;
         }
     }
 }

@@ -67,10 +67,9 @@ namespace TorroNia
                               targetFieldInfo.GetValue(targetObj));
 
                 }
-                if (targetFieldInfo != null)
+                else
                 {
-                    // The source value is assigned as is, so reference-type fields end up holding
-                    // the same object as the source.
+                    // Value-type, string and null fields are assigned as is.
                     targetFieldInfoValue = fieldinfo[i].GetValue(sourceObj);//获取源对象里面对应的值
                     targetFieldInfo.SetValue(targetObj, targetFieldInfoValue);//将源对象里面对应的值，设置到克隆体身上
                 }

@@ -70,7 +70,7 @@ namespace TorroNia
 
                 string value = item.GetValue(t).ToString();
                 string key = item.Name;
-                content.AppendLine($"{key}{fuhao}{value}");
+                content.Append($"{key}{fuhao}{value}\r\n");
             }
             string str = content.ToString();
             if (File.Exists(path))

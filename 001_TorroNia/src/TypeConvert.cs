@@ -83,8 +83,8 @@ namespace TorroNia
         //4个字节
         public static int BytesToInt(byte[] values)
         {
-            // values[0] is treated as the lowest byte here. For example, {2,1,0,0} gives 258.
-            return values[0] << 0 | values[1] << 8 | values[2] << 16 | values[3] << 24; 
+            // The high byte comes first, matching IntToBytes. For example, {0,0,1,2} gives 258.
+            return BytesToInt(values, 0);
         }
 
 

@@ -35,7 +35,7 @@ namespace Database
             // Convert.ToByte throws on text that is not a number or lies outside 0-255.
             var colorStr = SplitChar(value, splitChar);
             var color = new Color32(Convert.ToByte(colorStr[0]), Convert.ToByte(colorStr[1]), Convert.ToByte(colorStr[2]),
-                Convert.ToByte(colorStr[2]));
+                colorStr.Length > 3 ? Convert.ToByte(colorStr[3]) : (byte)255);
             return color;
         }
 
@@ -49,9 +49,9 @@ namespace Database
 
             var colorStr = SplitChar(value, splitChar);
             // Parts are read as 0-255 values and divided by 255, e.g. "255,128,0" gives red 1,
-            // green about 0.502, blue 0.
+            // green about 0.502, blue 0, opaque; a fourth part such as "255,128,0,64" gives alpha.
             var color = new Color(Convert.ToSingle(colorStr[0]) / 255
-                , Convert.ToSingle(colorStr[1]) / 255, Convert.ToSingle(colorStr[2]) / 255, Convert.ToSingle(colorStr[2]) / 255);
+                , Convert.ToSingle(colorStr[1]) / 255, Convert.ToSingle(colorStr[2]) / 255, colorStr.Length > 3 ? Convert.ToSingle(colorStr[3]) / 255 : 1f);
             return color;
         }
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System;
 using System.Reflection;
 using System.Data;
+using System.Linq;
+using MiniExcelLibs;
 using UnityEngine;
 
 namespace TorroNia
@@ -52,9 +54,31 @@ namespace TorroNia
             return result;
         }
 
+        /// <summary>
+        /// Each filled row with its id (the first column), skipping the ignoreRow rows and empty rows.
+        /// </summary>
+        internal static IEnumerable<KeyValuePair<int, T>> ReadRows<T>(string fileName, string className) where T : class, new()
+        {
+            var dc = MiniExcel.QueryAsDataTable(fileName, useHeaderRow: false);
+            var fieldDic = GetFieldLocal(className, dc);
+            var fields = AssemblyTool.SearchType(className).GetFields(BindingFlags.Instance | BindingFlags.Public);
+            for (int row = 0; row < dc.Rows.Count; row++)
+            {
+                if (ignoreRow.Contains(row) || CheckNullRow(fields, fieldDic, dc, row)) continue;
+                T t = new T();
+                foreach (var item in fields)
+                {
+                    if (!fieldDic.ContainsKey(item.Name)) continue;
+                    object val = dc.Rows[row][fieldDic[item.Name]];
+                    SetRowData(val is DBNull ? "DBNull" : item.FieldType.Name, t, item, val);
+                }
+                yield return new KeyValuePair<int, T>(Convert.ToInt32(dc.Rows[row][0]), t);
+            }
+        }
+
         public static List<T> GetAllRow<T>(string fileName, string className) where T : class, new()
         {
-            return null;
+            return ReadRows<T>(fileName, className).Select(p => p.Value).ToList();
         }
 
         public static bool CheckNullRow(FieldInfo[] fields, Dictionary<string, int> fieldDic, DataTable dc, int row)
@@ -76,7 +100,7 @@ namespace TorroNia
 
         public static T GetRow<T>(string fileName, string className, int id) where T : class, new()
         {
-            return null;
+            return ReadRows<T>(fileName, className).FirstOrDefault(p => p.Key == id).Value;
         }
 
         /// <summary>
@@ -88,10 +112,31 @@ namespace TorroNia
         public static void SetRow(string fileName, int id, Dictionary<string, object> pair)
         {
             var fileInfo = new FileInfo(fileName);
+            var dc = MiniExcel.QueryAsDataTable(fileInfo.FullName, useHeaderRow: false);
+            var filedNameRow = dc.Rows[ExcelHelper.fieldRow];
+            foreach (DataRow row in dc.Rows)
+            {
+                if (ignoreRow.Contains(dc.Rows.IndexOf(row)) || row[0] is DBNull || Convert.ToInt32(row[0]) != id) continue;
+                for (int i = 0; i < filedNameRow.ItemArray.Length; i++)
+                {
+                    var d = filedNameRow.ItemArray[i] as string;
+                    if (d != null && pair.ContainsKey(d.Split(':')[ExcelHelper.fieldCol]))
+                    {
+                        row[i] = pair[d.Split(':')[ExcelHelper.fieldCol]];
+                    }
+                }
+            }
+            MiniExcel.SaveAs(fileInfo.FullName, dc, printHeader: false, overwriteFile: true);
         }
 
         public static void SetRow<T>(string fileName, T t, int id) where T : class, new()
         {
+            var pair = new Dictionary<string, object>();
+            foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                pair[f.Name] = f.GetValue(t);
+            }
+            SetRow(fileName, id, pair);
         }
 
         /// <summary>

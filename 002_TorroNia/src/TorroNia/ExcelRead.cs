@@ -8,6 +8,10 @@ namespace TorroNia
     {
         void IExcelTool.ParseExcel<T>(string assetName, IDictionary<int, T> configDic)
         {
+            foreach (var pair in ExcelHelper.ReadRows<T>(assetName, typeof(T).FullName))
+            {
+                configDic[pair.Key] = pair.Value;
+            }
         }
     }
 }
