@@ -94,7 +94,7 @@ namespace TorroNia
                 }
                 else
                 {
-                    GameObject.Destroy(t);
+                    GameObject.Destroy(t.gameObject);
                 }
             }
         }

@@ -21,16 +21,16 @@ namespace TorroNia
     public IEnumerator LoadScene(string scene)
     {
       Scene s = SceneManager.GetActiveScene();
-      EventMa.Notify(StartLoadSceneArgs.EventId, scene);
+      EventMa.Notify(StartLoadSceneArgs.EventId);
       // An already-active scene is not reloaded. EndLoad fires immediately with no frame yielded.
       if (s.name.Equals(scene))
-        EventMa.Notify(EndLoadEndSceneArgs.EventId, scene);
+        EventMa.Notify(EndLoadEndSceneArgs.EventId);
       else
       {
         AsyncOperation async = SceneManager.LoadSceneAsync(scene);
         async.allowSceneActivation = true;
         yield return async;
-        EventMa.Notify(EndLoadEndSceneArgs.EventId, scene);
+        EventMa.Notify(EndLoadEndSceneArgs.EventId);
       }
 
     }

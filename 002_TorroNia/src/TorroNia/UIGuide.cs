@@ -21,13 +21,14 @@ namespace TorroNia
 
         private bool waitEvent = false;
         private Coroutine findUICoroutine;
-        public virtual void OnInit()
+        public override bool OnInit(System.Object arg)
         {
             backgroundMask.gameObject.SetActive(false);
             eventc.RegisterEvent(StartLoadSceneArgs.EventId, delegate
             {
                 waitEvent = true;
             });
+            return base.OnInit(arg);
         }
 
         protected void OnDisable()
