@@ -264,6 +264,7 @@ namespace TorroNia
 
         void HeadLenCallBack(IAsyncResult result)
         {
+            if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
             m_BufferInfo.nReadSize += m_NetStream.EndRead(result);
             // Reads may return short, so keep reading until the whole field has arrived.
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
@@ -302,6 +303,7 @@ namespace TorroNia
         void ReceiveCallBack(IAsyncResult result)
         {
             // Runs on a socket callback thread, so OnReceived handlers do too.
+            if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
             m_BufferInfo.nReadSize += m_NetStream.EndRead(result);
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
             {

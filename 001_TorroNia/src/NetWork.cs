@@ -120,6 +120,7 @@ public class NetWork
 	public void SendRPC<T>(ushort op, T rpc)
 	{
 		MemoryStream st = new MemoryStream();
+		ProtoBuf.Serializer.Serialize(st, rpc);
 		int nLenght = (int)st.Length;
 		byte[] byBufLenght = new byte[NetDefine.HEAD_LEN_SIZE + NetDefine.HEAD_OP_SIZE + nLenght];
 		BitConverter.GetBytes(nLenght).CopyTo(byBufLenght, 0);

@@ -75,7 +75,7 @@ public class Protocol {
 		var value = mProtocolHandlers[type];
 		var stream = new MemoryStream(mea.Buffer, NetDefine.HEAD_OP_SIZE, mea.BufferSize - NetDefine.HEAD_OP_SIZE);
 		try {
-			object msg = null;
+			object msg = ProtoBuf.Serializer.Deserialize(AssemblyTool.SearchType(value.name), stream);
 			// Handlers run later from ProcessMsg rather than on the receive call. A failure here
 			// is logged and the frame is dropped.
 			EnqueueProtocolMsg(value.handler, msg);
