@@ -219,9 +219,9 @@ namespace TorroNia
             AudioData audio = GetAudioComponent();
             AudioClip ac = null;
             string fileName = Path.GetFileNameWithoutExtension(path);
-            if (mClipDic.ContainsKey(path))
+            if (mClipDic.ContainsKey(fileName))
             {
-                ac = mClipDic[path];
+                ac = mClipDic[fileName];
             }
             else
             {
@@ -288,7 +288,7 @@ namespace TorroNia
         /// <param name="source"></param>
         private static void SetAudioType(string fileName, AudioData source)
         {
-            // Prefixes are tested in order SFX, BGM, TK. For example, "SFX_click" is SFX,
+            // Prefixes are tested in order SFX, BGM, TK, Theme. For example, "SFX_click" is SFX,
             // "BGM_main" is BGM, and anything else is Common.
             if (fileName.StartsWith(mSFX))
             {
@@ -301,6 +301,10 @@ namespace TorroNia
             else if (fileName.StartsWith(mTK))
             {
                 source.audioType = EAudioType.TK;
+            }
+            else if (fileName.StartsWith(mTheme))
+            {
+                source.audioType = EAudioType.Theme;
             }
             else
             {
@@ -335,8 +339,7 @@ namespace TorroNia
             for (int i = 0; i < mAudioDataList.Count; i++)
             {
                 AudioData data = mAudioDataList[i];
-                // All stops every source. A specific type stops only the first playing source of
-                // that type.
+                // All stops every source. A specific type stops every playing source of that type.
                 if (type == EAudioType.All)
                 {
                     data.AS.Stop();
@@ -348,7 +351,6 @@ namespace TorroNia
                         if (data.audioType == type)
                         {
                             data.AS.Stop();
-                            break;
                         }
                     }
                 }

@@ -188,13 +188,13 @@ namespace TorroNia
                     {
                         // With no continuous emission, the length is delay plus one lifetime, e.g.
                         // 0.5 + 2 + 1 = 3.5 s.
-                        playMaxTime = item.main.startDelayMultiplier + item.main.startLifetimeMultiplier + 1;
+                        playMaxTime = Mathf.Max(playMaxTime, item.main.startDelayMultiplier + item.main.startLifetimeMultiplier + 1);
                     }
                     else
                     {
                         // With continuous emission, the longer of duration and lifetime is used,
                         // e.g. 0.5 + max(5, 2) + 1 = 6.5 s.
-                        playMaxTime = item.main.startDelayMultiplier + Mathf.Max(item.main.duration, item.main.startLifetimeMultiplier) + 1;
+                        playMaxTime = Mathf.Max(playMaxTime, item.main.startDelayMultiplier + Mathf.Max(item.main.duration, item.main.startLifetimeMultiplier) + 1);
                     }
 
                 }
@@ -205,7 +205,7 @@ namespace TorroNia
                 var s = item.runtimeAnimatorController;
                 if (s == null)
                 {
-                    return;
+                    continue;
                 }
                 foreach (var item1 in s.animationClips)
                 {
