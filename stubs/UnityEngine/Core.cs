@@ -22,18 +22,13 @@ namespace UnityEngine
         public static void Log(object message) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception)
         {
             Console.WriteLine("[Exception] " + exception);
             Application.Raise(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
         }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }
-
-    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
@@ -44,37 +39,24 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets").Replace('\\', '/');
         public static string persistentDataPath { get { string p = Path.Combine(AppContext.BaseDirectory, "PersistentData"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version => "1.0";
-        public static void Quit() { }
     }
 
     public static class SystemInfo
     {
         public static string deviceName => Environment.MachineName;
-        public static string deviceModel => "Stand-in";
-        public static string deviceUniqueIdentifier => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width => 1920;
+        public static int height => 1080;
     }
 
     public class TextAsset : Object
     {
         readonly byte[] mBytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { mBytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { mBytes = bytes; }
         public string text => System.Text.Encoding.UTF8.GetString(mBytes).TrimStart('\uFEFF');
-        public byte[] bytes => mBytes;
-        public override string ToString() => text;
     }
 
     public class ResourceRequest : AsyncOperation
@@ -113,27 +95,20 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => (T)Find(path, typeof(T));
-        public static Object Load(string path) => Find(path, typeof(Object));
-        public static Object Load(string path, Type systemTypeInstance) => Find(path, systemTypeInstance);
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Find(path, typeof(Object)));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Find(path, typeof(T)));
-        public static T[] LoadAll<T>(string path) where T : Object =>
-            sProvided.Where(p => p.Key.StartsWith(path)).Select(p => Fit(p.Value, typeof(T))).OfType<T>().ToArray();
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var key in sLoaded.Where(p => p.Value == assetToUnload).Select(p => p.Key).ToList()) sLoaded.Remove(key);
         }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static Object GetBuiltinResource(Type type, string path) => (Object)typeof(Resources).GetMethod(nameof(GetBuiltinResource), 1, new[] { typeof(string) }).MakeGenericMethod(type).Invoke(null, new object[] { path });
-        public static T GetBuiltinResource<T>(string path) where T : Object
+        public static Object GetBuiltinResource(Type type, string path)
         {
             if (!sLoaded.TryGetValue("builtin:" + path, out var o))
             {
-                o = (Object)Activator.CreateInstance(typeof(T), true);
+                o = (Object)Activator.CreateInstance(type, true);
                 o.name = Path.GetFileNameWithoutExtension(path);
                 sLoaded["builtin:" + path] = o;
             }
-            return (T)o;
+            return o;
         }
     }
 
@@ -143,14 +118,6 @@ namespace UnityEngine
         internal static void Reset() => sValues.Clear();
         public static void SetInt(string key, int value) => sValues[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => sValues.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetFloat(string key, float value) => sValues[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0f) => sValues.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetString(string key, string value) => sValues[key] = value;
-        public static string GetString(string key, string defaultValue = "") => sValues.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => sValues.ContainsKey(key);
-        public static void DeleteKey(string key) => sValues.Remove(key);
-        public static void DeleteAll() => sValues.Clear();
-        public static void Save() { }
     }
 
     /// <summary>Unity's rules (public and [SerializeField] fields, no properties, no dictionaries), handed on to System.Text.Json.</summary>
@@ -216,61 +183,37 @@ namespace UnityEngine
         }
 
         internal static int NameToLayer(string name) { Read(); return string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(sLayers, name); }
-        internal static string LayerToName(int layer) { Read(); return layer >= 0 && layer < 32 ? sLayers[layer] ?? "" : ""; }
         internal static List<(string name, int id)> Sorting { get { Read(); return sSorting; } }
     }
 
     public struct LayerMask
     {
         int mMask;
-        public int value { get => mMask; set => mMask = value; }
         public static implicit operator int(LayerMask mask) => mask.mMask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { mMask = intVal };
         public static int NameToLayer(string layerName) => TagManager.NameToLayer(layerName);
-        public static string LayerToName(int layer) => TagManager.LayerToName(layer);
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l != -1) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public struct SortingLayer
     {
-        public int id;
-        public string name;
-        public int value => GetLayerValueFromID(id);
-        public static SortingLayer[] layers => TagManager.Sorting.Select(s => new SortingLayer { id = s.id, name = s.name }).ToArray();
         public static int NameToID(string name) => TagManager.Sorting.FirstOrDefault(s => s.name == name).id;
         public static string IDToName(int id) => TagManager.Sorting.FirstOrDefault(s => s.id == id).name;
         public static int GetLayerValueFromName(string name) => TagManager.Sorting.FindIndex(s => s.name == name) is int i && i >= 0 ? i : 0;
-        public static int GetLayerValueFromID(int id) => TagManager.Sorting.FindIndex(s => s.id == id) is int i && i >= 0 ? i : 0;
-        public static bool IsValid(int id) => TagManager.Sorting.Any(s => s.id == id);
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        LeftShift = 304, LeftControl = 306, LeftAlt = 308,
-        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+        None = 0,
+        Mouse0 = 323, Mouse1, Mouse2
     }
 
     /// <summary>State that the host or a test sets for the current frame.</summary>
     public static class Input
     {
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static bool anyKey => keysHeld.Count > 0;
-        public static int touchCount => 0;
 
         public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
@@ -282,7 +225,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero;
+            mousePosition = Vector3.zero;
             keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); axes.Clear();
         }
     }

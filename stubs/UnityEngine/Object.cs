@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum Space { World, Self }
 
     public class Object
@@ -29,19 +29,7 @@ namespace UnityEngine
         public override int GetHashCode() => mId;
         public override string ToString() => mDestroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T t = (T)Clone(original, null, false);
-            Transform tr = (t as GameObject)?.transform ?? (t as Component)?.transform;
-            if (tr != null) { tr.position = position; tr.rotation = rotation; }
-            return t;
-        }
-        public static Object Instantiate(Object original) => Clone(original, null, false);
-
-        static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        public static T Instantiate<T>(T original) where T : Object
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = (original as GameObject) ?? (original as Component)?.gameObject;
@@ -50,17 +38,15 @@ namespace UnityEngine
                 Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
                 Cloner.CopyFields(original, copy, new Dictionary<Object, Object>());
                 copy.name = original.name + "(Clone)";
-                return copy;
+                return (T)copy;
             }
             var map = new Dictionary<Object, Object>();
             GameObject clone = Cloner.CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component) Cloner.CopyFields(pair.Key, pair.Value, map);
-            if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
-            clone.transform.mIsAssetRoot = false;
             World.Activate(clone);
-            return original is GameObject ? clone : map[original];
+            return (T)(original is GameObject ? clone : map[original]);
         }
 
         public static void Destroy(Object obj, float t = 0f)
@@ -69,7 +55,7 @@ namespace UnityEngine
             if (t > 0f) World.DelayedDestroy(obj, Time.time + t);
             else World.PendingDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => World.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -78,7 +64,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -101,7 +86,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, true);
             go.mActiveSelf = src.mActiveSelf;
             go.layer = src.layer;
-            go.tag = src.tag;
             map[src] = go;
             Transform st = src.transform, dt = go.transform;
             if (st is RectTransform srt) ((RectTransform)dt.SwapToRect()).CopyRect(srt);
@@ -169,32 +153,20 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        internal readonly Type mType;
+        public RequireComponent(Type requiredComponent) { mType = requiredComponent; }
     }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute { }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public class PropertyAttribute : Attribute { }
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Method)]
-    public sealed class RuntimeInitializeOnLoadMethod : Attribute
-    {
-        public RuntimeInitializeOnLoadMethod() { }
-        public RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType loadType) { }
-    }
+    public sealed class RuntimeInitializeOnLoadMethod : Attribute { }
 
     public class GameObject : Object
     {
@@ -205,10 +177,6 @@ namespace UnityEngine
         public GameObject(string name) : this(name, false)
         {
             World.Activate(this);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
         }
         internal GameObject(string name, bool noActivate)
         {
@@ -221,10 +189,8 @@ namespace UnityEngine
         public Transform transform => (Transform)mComponents[0];
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf => mActiveSelf;
         public bool activeInHierarchy => !mDestroyed && mActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -239,8 +205,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                if (GetComponent(req.mType) == null) AddComponent(req.mType);
             if (type == typeof(RectTransform))
                 return transform as RectTransform ?? transform.SwapToRect();
             var c = (Component)Activator.CreateInstance(type, true);
@@ -252,15 +217,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => mComponents.FirstOrDefault(c => !c.mDestroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => mComponents.FirstOrDefault(c => !c.mDestroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => mComponents.Where(c => !c.mDestroyed && c is T).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => mComponents.Where(c => !c.mDestroyed && type.IsInstanceOfType(c)).ToArray();
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
             Collect(this, type, includeInactive, list);
@@ -281,17 +243,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (var go in World.sObjects.ToList())
-                if (!go.mDestroyed && go.activeInHierarchy && !go.transform.IsAsset && (go.name == name || go.transform.GetPath().EndsWith("/" + name.TrimStart('/')))) return go;
-            return null;
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in mComponents.ToList()) World.Call(c, methodName, value);
-        }
     }
 
     public class Component : Object
@@ -300,19 +251,13 @@ namespace UnityEngine
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject?.transform;
         public override string name { get => mGameObject.name; set => mGameObject.name = value; }
-        public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
-        public bool CompareTag(string t) => mGameObject.CompareTag(t);
 
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => mGameObject.TryGetComponent(out component);
         public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => mGameObject.GetComponentsInChildren(type, includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => mGameObject.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => mGameObject.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => mGameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => mGameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -348,20 +293,10 @@ namespace UnityEngine
             co.MoveNext();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.mDone = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in World.sCoroutines) if (co.mRoutine == routine) co.mDone = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (var co in World.sCoroutines) if (co.mOwner == this) co.mDone = true;
         }
-        public static void print(object message) => Debug.Log(message);
     }
 }

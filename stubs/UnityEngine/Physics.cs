@@ -7,60 +7,30 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Vector3 center { get; set; }
-        internal virtual Vector3 Extents => Vector3.zero;
-        public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(Extents * 2f, Abs(transform.lossyScale)));
-        static Vector3 Abs(Vector3 v) => new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        internal virtual Vector3 Size => Vector3.zero;
+        internal Bounds bounds
+        {
+            get { Vector3 l = transform.lossyScale; return new Bounds(transform.position, Vector3.Scale(Size, new Vector3(Mathf.Abs(l.x), Mathf.Abs(l.y), Mathf.Abs(l.z)))); }
+        }
     }
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        internal override Vector3 Extents => size * 0.5f;
-    }
-    public class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector3 Extents => Vector3.one * radius;
-    }
-    public class CapsuleCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        internal override Vector3 Extents => new Vector3(radius, height / 2f, radius);
-    }
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
+        internal override Vector3 Size => size;
     }
 
-    public class Collision
-    {
-        public Collider collider { get; set; }
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Vector3 relativeVelocity { get; set; }
-    }
+    public class Collision { }
 
     public struct RaycastHit
     {
         public Collider collider { get; set; }
         public Transform transform => collider?.transform;
         public float distance { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
-        /// <summary>Sweeps a box of half extents e along the ray against every enabled collider's bounds.</summary>
+        /// <summary>Sweeps a box of the given half extents along the ray against the bounds of every active collider in the mask.</summary>
         static bool Sweep(Vector3 origin, Vector3 extents, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = default;
@@ -68,38 +38,32 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (var c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.enabled || c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 Vector3 min = b.min - extents, max = b.max + extents;
                 float tMin = 0f, tMax = maxDistance;
                 bool miss = false;
-                Vector3 normal = Vector3.zero;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
                     if (Mathf.Abs(direction[i]) < 1e-8f) { if (origin[i] < min[i] || origin[i] > max[i]) miss = true; continue; }
                     float t1 = (min[i] - origin[i]) / direction[i], t2 = (max[i] - origin[i]) / direction[i];
-                    float sign = -1f;
-                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; sign = 1f; }
-                    if (t1 > tMin) { tMin = t1; normal = Vector3.zero; normal[i] = sign; }
+                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                    if (t1 > tMin) tMin = t1;
                     tMax = Mathf.Min(tMax, t2);
                     if (tMin > tMax) miss = true;
                 }
                 if (miss || tMin >= best) continue;
                 best = tMin;
-                hit = new RaycastHit { collider = c, distance = tMin, point = origin + direction * tMin, normal = normal };
+                hit = new RaycastHit { collider = c, distance = tMin };
             }
             return hit.collider != null;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Sweep(origin, Vector3.zero, direction, out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
             => Sweep(ray.origin, Vector3.zero, ray.direction, out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Sweep(origin, Vector3.zero, direction, out _, maxDistance, layerMask);
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
             => Sweep(origin, Vector3.one * radius, direction, out hitInfo, maxDistance, layerMask);
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance, int layerMask)
             => Sweep(center, halfExtents, direction, out hitInfo, maxDistance, layerMask);
     }
 }
@@ -113,8 +77,7 @@ namespace UnityEngine.AI
         public Vector3 position { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
+        internal bool hit { get; set; }
     }
 
     public class NavMeshPath
@@ -122,7 +85,6 @@ namespace UnityEngine.AI
         public Vector3[] corners { get; internal set; } = new Vector3[0];
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
         public void ClearCorners() => corners = new Vector3[0];
-        public int GetCornersNonAlloc(Vector3[] results) { int n = Math.Min(results.Length, corners.Length); Array.Copy(corners, results, n); return n; }
     }
 
     /// <summary>Walkable rectangles on the ground plane (x, z), each with an area index, that the host adds.</summary>
@@ -135,7 +97,7 @@ namespace UnityEngine.AI
         /// <summary>Host call: adds a walkable rectangle from (minX, minZ) to (maxX, maxZ) at height y.</summary>
         public static void AddWalkableArea(float minX, float minZ, float maxX, float maxZ, float y = 0f, int area = 0)
             => sAreas.Add(new Area { rect = new Rect(minX, minZ, maxX - minX, maxZ - minZ), y = y, area = area });
-        public static void ClearWalkableAreas() => sAreas.Clear();
+        internal static void ClearWalkableAreas() => sAreas.Clear();
 
         static IEnumerable<Area> Allowed(int mask) => sAreas.Where(a => (mask & (1 << a.area)) != 0);
         static Vector3 Closest(Area a, Vector3 p) => new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax));
@@ -149,7 +111,7 @@ namespace UnityEngine.AI
             {
                 Vector3 c = Closest(a, sourcePosition);
                 float d = Vector3.Distance(c, sourcePosition);
-                if (d <= maxDistance && d < hit.distance) hit = new NavMeshHit { position = c, distance = d, normal = Vector3.up, mask = 1 << a.area, hit = true };
+                if (d <= maxDistance && d < hit.distance) hit = new NavMeshHit { position = c, distance = d, normal = Vector3.up, hit = true };
             }
             return hit.hit;
         }
@@ -158,7 +120,7 @@ namespace UnityEngine.AI
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
             Vector3 last = sourcePosition;
-            int steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(sourcePosition, targetPosition) / 0.05f));
+            int steps = Math.Max(1, Mathf.CeilToInt(Vector3.Distance(sourcePosition, targetPosition) / 0.05f));
             for (int i = 0; i <= steps; i++)
             {
                 Vector3 p = Vector3.Lerp(sourcePosition, targetPosition, (float)i / steps);
@@ -245,11 +207,4 @@ namespace UnityEngine.AI
         static bool Touch(Rect a, Rect b) => a.xMin <= b.xMax && b.xMin <= a.xMax && a.yMin <= b.yMax && b.yMin <= a.yMax;
     }
 
-    public class NavMeshAgent : Behaviour
-    {
-        public Vector3 destination { get; set; }
-        public float speed { get; set; } = 3.5f;
-        public bool isStopped { get; set; }
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
-    }
 }

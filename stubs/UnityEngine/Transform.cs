@@ -27,9 +27,7 @@ namespace UnityEngine
             return rt;
         }
 
-        internal string GetPath() => mParent == null ? "/" + name : mParent.GetPath() + "/" + name;
-
-        public Transform parent { get => mParent; set => SetParent(value); }
+        public Transform parent => mParent;
         public Transform root => mParent == null ? this : mParent.root;
         public int childCount => mChildren.Count;
         public Transform GetChild(int index) => mChildren[index];
@@ -59,10 +57,8 @@ namespace UnityEngine
         public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
         public Quaternion localRotation { get => mLocalRotation; set => mLocalRotation = value; }
         public Vector3 localScale { get => mLocalScale; set => mLocalScale = value; }
-        public Vector3 localEulerAngles { get => mLocalRotation.eulerAngles; set => mLocalRotation = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 lossyScale => mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale);
+        internal Vector3 lossyScale => mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale);
         public Quaternion rotation
         {
             get => mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation;
@@ -74,37 +70,23 @@ namespace UnityEngine
             set => mLocalPosition = mParent == null ? value : mParent.InverseTransformPoint(value);
         }
 
-        public Vector3 TransformPoint(Vector3 p) => rotation * Vector3.Scale(lossyScale, p) + position;
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p) => rotation * Vector3.Scale(lossyScale, p) + position;
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             Vector3 s = lossyScale;
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
-        public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
         void Rotate(Quaternion q, Space relativeTo)
         {
             if (relativeTo == Space.Self) mLocalRotation = mLocalRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform Find(string path)
         {
@@ -116,19 +98,15 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
 
-        public int GetSiblingIndex() => mParent == null ? 0 : mParent.mChildren.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (mParent == null) return;
             mParent.mChildren.Remove(this);
-            mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
+            mParent.mChildren.Insert(System.Math.Clamp(index, 0, mParent.mChildren.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in mChildren.ToList()) c.SetParent(null); }
     }
 
     public class RectTransform : Transform
@@ -147,11 +125,7 @@ namespace UnityEngine
             get { Vector2 s = ParentSize; return new Vector2(mLocalPosition.x - (Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x) - 0.5f) * s.x, mLocalPosition.y - (Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y) - 0.5f) * s.y); }
             set { Vector2 s = ParentSize; mLocalPosition = new Vector3(value.x + (Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x) - 0.5f) * s.x, value.y + (Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y) - 0.5f) * s.y, mLocalPosition.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, mLocalPosition.z); }
-            set { anchoredPosition = value; mLocalPosition.z = value.z; }
-        }
+        public Vector3 anchoredPosition3D { get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, mLocalPosition.z); } }
 
         public Rect rect
         {
@@ -174,24 +148,13 @@ namespace UnityEngine
             set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 s = ParentSize;
-            int i = (int)axis;
-            Vector2 sd = sizeDelta;
-            sd[i] = size - (anchorMax[i] - anchorMin[i]) * s[i];
-            sizeDelta = sd;
-        }
-
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }

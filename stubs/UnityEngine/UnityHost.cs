@@ -43,7 +43,6 @@ namespace UnityEngine
             Input.Reset();
             sScenes.Clear();
             SceneManagement.SceneManager.Reset();
-            AssetBundle.Reset();
             AI.NavMesh.ClearWalkableAreas();
         }
 

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> sOperations = new List<AsyncOperation>();
         static readonly HashSet<Component> sAwoken = new HashSet<Component>();
         static readonly List<Behaviour> sToStart = new List<Behaviour>();
+        static readonly HashSet<Behaviour> sStarted = new HashSet<Behaviour>();
         static readonly List<Object> sPendingDestroy = new List<Object>();
         static readonly List<(Object obj, float time)> sDelayed = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> sMessages = new Dictionary<(Type, string), MethodInfo>();
@@ -22,27 +23,25 @@ namespace UnityEngine
         {
             foreach (var go in sObjects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             sObjects.Clear(); sCoroutines.Clear(); sOperations.Clear(); sAwoken.Clear();
-            sToStart.Clear(); sPendingDestroy.Clear(); sDelayed.Clear(); Started.Clear();
+            sToStart.Clear(); sPendingDestroy.Clear(); sDelayed.Clear(); sStarted.Clear();
         }
 
-        static MethodInfo Find(Type type, string name, int args)
+        /// <summary>The most derived parameterless declaration of a message, any visibility, as Unity finds it.</summary>
+        static MethodInfo Find(Type type, string name)
         {
-            if (sMessages.TryGetValue((type, name + args), out var m)) return m;
+            if (sMessages.TryGetValue((type, name), out var m)) return m;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
-            return sMessages[(type, name + args)] = m;
+                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0);
+            return sMessages[(type, name)] = m;
         }
 
-        internal static bool HasMessage(Component c, string name) => Find(c.GetType(), name, 0) != null;
-
         /// <summary>Calls a message by name as Unity does; an exception is logged, not thrown.</summary>
-        internal static void Call(Component c, string name, object arg = null)
+        internal static void Call(Component c, string name)
         {
-            if (!(c is MonoBehaviour)) return;
-            MethodInfo m = arg == null ? Find(c.GetType(), name, 0) : Find(c.GetType(), name, 1) ?? Find(c.GetType(), name, 0);
+            MethodInfo m = c is MonoBehaviour ? Find(c.GetType(), name) : null;
             if (m == null) return;
-            try { m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null); }
+            try { m.Invoke(c, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
@@ -51,9 +50,8 @@ namespace UnityEngine
             if (sAwoken.Add(c)) Call(c, "Awake");
             if (c.mDestroyed || !(c is Behaviour b) || !b.enabled || !c.gameObject.activeInHierarchy) return;
             Call(c, "OnEnable");
-            if (!sToStart.Contains(b) && HasMessage(c, "Start") && !Started.Contains(b)) sToStart.Add(b);
+            if (!sToStart.Contains(b) && !sStarted.Contains(b) && Find(c.GetType(), "Start") != null) sToStart.Add(b);
         }
-        static readonly HashSet<Behaviour> Started = new HashSet<Behaviour>();
 
         internal static void Activate(GameObject go)
         {
@@ -124,8 +122,6 @@ namespace UnityEngine
         /// <summary>One frame of the player loop, dt seconds of unscaled time.</summary>
         internal static void Step(float dt)
         {
-            Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -147,7 +143,7 @@ namespace UnityEngine
             {
                 if (b.mDestroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                 sToStart.Remove(b);
-                Started.Add(b);
+                sStarted.Add(b);
                 Call(b, "Start");
             }
             Send("Update");
@@ -159,8 +155,6 @@ namespace UnityEngine
             foreach (var o in sPendingDestroy.ToList()) DestroyNow(o);
             sPendingDestroy.Clear();
         }
-
-        internal static void ClearStarted() => Started.Clear();
     }
 
     public class YieldInstruction { }
@@ -170,32 +164,12 @@ namespace UnityEngine
         internal float mUntil = -1;
         public WaitForSeconds(float seconds) { mSeconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float mSeconds;
-        internal float mUntil = -1;
-        public WaitForSecondsRealtime(float time) { mSeconds = time; }
-    }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
+    public sealed class WaitUntil : YieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
+        internal readonly Func<bool> mPredicate;
         public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => !mPredicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => mPredicate();
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -216,7 +190,6 @@ namespace UnityEngine
             catch (Exception e) { mDone = true; Debug.LogException(e); return; }
             mCurrent = mRoutine.Current;
             if (mCurrent is WaitForSeconds w) w.mUntil = Time.time + w.mSeconds;
-            if (mCurrent is WaitForSecondsRealtime r) r.mUntil = Time.realtimeSinceStartup + r.mSeconds;
         }
 
         internal static bool Ready(object y)
@@ -224,8 +197,7 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds w: return Time.time >= w.mUntil - 1e-5f;
-                case WaitForSecondsRealtime r: return Time.realtimeSinceStartup >= r.mUntil - 1e-5f;
-                case CustomYieldInstruction c: return !c.keepWaiting;
+                case WaitUntil u: return u.mPredicate();
                 case AsyncOperation op: return op.isDone;
                 case Coroutine co: return co.mDone;
                 default: return true;
@@ -239,8 +211,6 @@ namespace UnityEngine
         Action<AsyncOperation> mCompleted;
         internal Func<bool> mWork;
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
         internal AsyncOperation(Func<bool> work = null)
@@ -267,19 +237,15 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
+        internal static float fixedTime { get; set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledTime => realtimeSinceStartup;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad => time;
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = 0;
-            fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
+            time = deltaTime = fixedTime = realtimeSinceStartup = 0;
+            fixedDeltaTime = 0.02f; timeScale = 1f;
         }
     }
 }
