@@ -83,9 +83,11 @@ namespace TorroNia.Tests
             Assert.True(UnityHost.RunUntil(() => plainDone, 600));
             Assert.Equal(0, ((ReadyMa)frame.systemMaList[0]).initCount);
 
+            var plainHolder = ((ReadyMa)frame.systemMaList[0]).gameObject;
             frame.RemoveMB<ReadyMa>("plain");
             UnityHost.Step();
-            Assert.Null(holder.GetComponent<ReadyMa>() == null ? null : GameObject.Find("plain"));
+            Assert.Null(plainHolder.GetComponent<ReadyMa>());
+            Assert.Equal(2, holder.GetComponents<ReadyMa>().Length);
         }
 
         [Fact]

@@ -114,15 +114,18 @@ namespace TorroNia
             var fileInfo = new FileInfo(fileName);
             var dc = MiniExcel.QueryAsDataTable(fileInfo.FullName, useHeaderRow: false);
             var filedNameRow = dc.Rows[ExcelHelper.fieldRow];
-            foreach (DataRow row in dc.Rows)
+            for (int row = 0; row < dc.Rows.Count; row++)
             {
-                if (ignoreRow.Contains(dc.Rows.IndexOf(row)) || row[0] is DBNull || Convert.ToInt32(row[0]) != id) continue;
+                if (ignoreRow.Contains(row) || dc.Rows[row][0] is DBNull || Convert.ToInt32(dc.Rows[row][0]) != id) continue;
                 for (int i = 0; i < filedNameRow.ItemArray.Length; i++)
                 {
                     var d = filedNameRow.ItemArray[i] as string;
-                    if (d != null && pair.ContainsKey(d.Split(':')[ExcelHelper.fieldCol]))
+                    if (d == null) continue;
+                    // Field names as GetFieldLocal reads them: part fieldCol of a "name:..." cell.
+                    string name = d.Contains(":") ? d.Split(':')[ExcelHelper.fieldCol] : d;
+                    if (pair.ContainsKey(name))
                     {
-                        row[i] = pair[d.Split(':')[ExcelHelper.fieldCol]];
+                        dc.Rows[row][i] = pair[name];
                     }
                 }
             }
