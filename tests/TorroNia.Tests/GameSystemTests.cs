@@ -126,6 +126,34 @@ namespace TorroNia.Tests
         }
 
         [Fact]
+        public void G6_Guide_ShowsPanelThenWaitsForEvent()
+        {
+            StartFramework();
+            var prefab = UnityHost.Prefab("UIGuide");
+            var guidePrefab = prefab.AddComponent<UIGuide>();
+            guidePrefab.backgroundMask = new GameObject("mask");
+            guidePrefab.backgroundMask.transform.SetParent(prefab.transform);
+            UnityHost.Provide("UI/UIGuide", prefab);
+            UIMa.AddUIInfo(1, "UI/UIGuide");
+            RecordingUI.Provide(2, "Bag");
+            var guide = UIMa.ShowUI<UIGuide>(1);
+            Assert.False(guide.backgroundMask.activeSelf);
+
+            Singleton<GuideMa>.I.curGuide = new GuideItem { eventId = 7 };
+            guide.FindTransformByAddress("Main/Bag,open", null);
+            Assert.Equal("open", UIMa.GetUIBase<RecordingUI>(2).refreshed.Single());
+            var waitEvent = typeof(UIGuide).GetField("waitEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            UnityHost.Step(3);
+            EventMa.Notify(StartLoadSceneArgs.EventId);
+            Assert.True((bool)waitEvent.GetValue(guide));
+            UnityHost.Step();
+            Assert.False((bool)waitEvent.GetValue(guide));
+
+            Singleton<GuideMa>.I.curGroup = new GuideItemGroup(new List<GuideItem> { Singleton<GuideMa>.I.curGuide });
+            Assert.Same(Singleton<GuideMa>.I.curGuide, Singleton<GuideMa>.I.GetCur(0));
+        }
+
+        [Fact]
         public void G7_G8_EcsLookupsAndData()
         {
             var e = new UEntity();

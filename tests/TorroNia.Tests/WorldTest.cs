@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TorroNia.Tests
 {
-    /// <summary>Each test starts from a reset world and an empty event hub, and can read the log.</summary>
+    /// <summary>Each test starts from a reset world, an empty event hub and empty UI managers, and can read the log.</summary>
     public abstract class WorldTest : IDisposable
     {
         protected readonly List<(string text, LogType type)> logs = new List<(string, LogType)>();
@@ -19,6 +19,11 @@ namespace TorroNia.Tests
             UnityHost.Reset();
             ((System.Collections.IDictionary)typeof(EventMa).GetField("eventMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             Application.logMessageReceived += OnLog;
+            foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop) })
+                foreach (var f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static))
+                    if (f.GetValue(null) is System.Collections.IDictionary d) d.Clear();
+                    else if (f.GetValue(null) is System.Collections.IEnumerable && f.FieldType != typeof(string)) f.FieldType.GetMethod("Clear").Invoke(f.GetValue(null), null);
+                    else if (!f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }
 
         void OnLog(string condition, string stackTrace, LogType type) => logs.Add((condition, type));
