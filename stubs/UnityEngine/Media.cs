@@ -9,6 +9,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency };
 
         /// <summary>Reads a RIFF/WAVE header for the clip's length.</summary>
         internal static AudioClip FromWav(string file) => FromWavBytes(File.ReadAllBytes(file));

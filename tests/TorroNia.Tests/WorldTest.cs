@@ -19,11 +19,11 @@ namespace TorroNia.Tests
             UnityHost.Reset();
             ((System.Collections.IDictionary)typeof(EventMa).GetField("eventMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             Application.logMessageReceived += OnLog;
-            foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop) })
+            ResourcesMa.loadType = TorroNia.PD.ELoadType.Resource;
+            foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop), typeof(AudioMa) })
                 foreach (var f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static))
-                    if (f.GetValue(null) is System.Collections.IDictionary d) d.Clear();
-                    else if (f.GetValue(null) is System.Collections.IEnumerable && f.FieldType != typeof(string)) f.FieldType.GetMethod("Clear").Invoke(f.GetValue(null), null);
-                    else if (!f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                    if (f.GetValue(null) is System.Collections.IEnumerable && f.FieldType != typeof(string)) f.FieldType.GetMethod("Clear").Invoke(f.GetValue(null), null);
+                    else if (f.FieldType == typeof(bool) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, f.FieldType == typeof(bool) ? false : null);
         }
 
         void OnLog(string condition, string stackTrace, LogType type) => logs.Add((condition, type));
