@@ -11,7 +11,12 @@ namespace TorroNia.Example
     {
         protected override void OnTorroNiaInit()
         {
-            UIMa.Init(null);
+            // The UI root is a screen-sized canvas, so pop texts can read its size.
+            var uiRoot = new GameObject("UI");
+            uiRoot.AddComponent<Canvas>();
+            uiRoot.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            uiRoot.transform.SetParent(main);
+            UIMa.Init(uiRoot);
             UIPop.Init();
             AddPLMa();
             Debug.Log("OnTorroNiaInit: effect=" + effect.name + ", entity=" + entity.name + ", main=" + main.name);

@@ -59,7 +59,7 @@ namespace TorroNia
         /// </summary>
         public void UIDestroy()
         {
-            UIBasicsMa.CloseUI(uiName);
+            UIBasicsMa.DestroyUI(uiName);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace TorroNia
 
         public int ID { get => LanguageID; set => LanguageID = value; }
 
-        protected void MoAwake()
+        protected void Awake()
         {
             RefreshText();
         }

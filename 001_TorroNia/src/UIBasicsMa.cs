@@ -79,6 +79,7 @@ namespace TorroNia
                 result = mUIDic[uiName];
                 result.gameObject.SetActive(false);
                 result.OnUIClose();
+                Object.Destroy(result.gameObject);
                 mUIDic.Remove(uiName);
             }
             return result;

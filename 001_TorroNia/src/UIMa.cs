@@ -145,6 +145,7 @@ namespace TorroNia
             }
             // uiType is set before OnInit, so the id can be read during init.
             ui.uiType = type;
+            ui.OnBaseInit();
             // A failed OnInit destroys the instance without registering it, so the next ShowUI
             // loads the prefab again.
             if (!ui.OnInit(arg))
@@ -246,6 +247,7 @@ namespace TorroNia
             if (mUIDic.ContainsKey(type) && mUIDic[type].gameObject.activeInHierarchy != isDisplay)
             {
                 mUIDic[type].gameObject.SetActive(isDisplay);
+                if (!isDisplay) mUIDic[type].OnCloseUI();
             }
         }
 

@@ -44,7 +44,7 @@ namespace UnityEngine
             GameObject clone = Cloner.CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToList())
-                if (pair.Key is Component) Cloner.CopyFields(pair.Key, pair.Value, map);
+                if (pair.Key is Component && !(pair.Key is Transform)) Cloner.CopyFields(pair.Key, pair.Value, map);
             World.Activate(clone);
             return (T)(original is GameObject ? clone : map[original]);
         }

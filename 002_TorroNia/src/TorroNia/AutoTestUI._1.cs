@@ -162,7 +162,7 @@ namespace TorroNia
             {
                 ((Button)uiBase).onClick.Invoke();
             }
-            if (uiBase is EventTrigger)
+            else if (uiBase is EventTrigger)
             {
                 /// 没什么逻辑步骤判断了，就点击或拖动
                 /// 没有合理判断的必要性
