@@ -45,12 +45,31 @@ namespace TorroNia
             obj.transform.position = go.transform.position;
 
             obj.gameObject.SetActive(true);
-            obj.GetComponent<ITextMeshPro>().text = args.text;
+            obj.GetComponent<TextMeshPro>().text = args.text;
             
             var endPos = go.transform.position;
             endPos.y = endPos.y + endY;
 
-           
+            StartCoroutine(MoveBlood(obj, endPos));
+        }
+
+        /// <summary>
+        /// Moves the text to endPos over endDurationY seconds, then hides it and returns it to the
+        /// pool.
+        /// </summary>
+        private IEnumerator MoveBlood(GameObject obj, Vector3 endPos)
+        {
+            Vector3 startPos = obj.transform.position;
+            float time = 0;
+            while (time < endDurationY)
+            {
+                time += Time.deltaTime;
+                obj.transform.position = Vector3.Lerp(startPos, endPos, time / endDurationY);
+                yield return null;
+            }
+            obj.SetActive(false);
+            objUsePool.Remove(obj.GetInstanceID());
+            objPool.Enqueue(obj);
         }
 
       

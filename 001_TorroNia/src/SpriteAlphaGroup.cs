@@ -44,7 +44,8 @@ namespace TorroNia
                 if (mTimer <= 0)
                 {
                     mIsPlayerAnima = false;
-                    mTimer = 0;
+                    // Restored for the next play.
+                    mTimer = mLerpTime;
                     SetColor(mEC);
                 }
             }

@@ -91,12 +91,12 @@ namespace TorroNia
                     m = item;
                     string shaderName = m.shader.name;
 
-                    // A material changes only when a shader named with "_Clip" added to its own is
-                    // listed. Materials already on a _Clip shader get no bounds.
+                    // A material changes when a shader named with "_Clip" added to its own is
+                    // listed, or when it is already on a _Clip shader, which keeps its shader.
                     bool isSelfClip = shaderName.EndsWith("_Clip");
                     string targetShader = isSelfClip ? shaderName : shaderName + "_Clip";
 
-                    bool isAssign = false;
+                    bool isAssign = isSelfClip;
 
                     if (!isSelfClip && d.ContainsKey(targetShader))
                     {

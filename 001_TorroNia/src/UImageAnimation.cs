@@ -64,9 +64,9 @@ namespace TorroNia
                             mIsPlay = false;
                         }
 
-                        // mPlayCount 0 or below loops forever. The count is compared before it is
-                        // incremented, so with mPlayCount 2 the object is hidden on the third
-                        // wrap.
+                        // mPlayCount 0 or below loops forever. Each wrap is counted first, so with
+                        // mPlayCount 2 the object is hidden on the second wrap.
+                        ++mPlayCountSign;
                         if (mPlayCount > 0)
                         {
                             if (mPlayCountSign >= mPlayCount)
@@ -76,8 +76,6 @@ namespace TorroNia
                                 mPlayCountSign = 0;
                             }
                         }
-
-                        ++mPlayCountSign;
                     }
 
                     mSR.sprite = mSpriteAry[mIndex];

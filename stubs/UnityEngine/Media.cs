@@ -181,6 +181,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
         public Shader shader { get; set; }
+        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
             shader = source.shader; name = source.name;
@@ -191,6 +192,9 @@ namespace UnityEngine
         public void SetInt(string name, int value) => mValues[name] = (float)value;
         public void SetVector(string name, Vector4 value) => mValues[name] = value;
         public void SetColor(string name, Color value) => mValues[name] = value;
+        public float GetFloat(string name) => mValues.TryGetValue(name, out var v) ? (float)v : 0f;
+        public Vector4 GetVector(string name) => mValues.TryGetValue(name, out var v) ? (Vector4)v : default;
+        public Color GetColor(string name) => mValues.TryGetValue(name, out var v) ? (Color)v : default;
         public bool SetPass(int pass) => true;
     }
 
@@ -200,7 +204,7 @@ namespace UnityEngine
     {
         public bool released { get; private set; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture();
-        public static void ReleaseTemporary(RenderTexture temp) { temp.released = true; }
+        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.released = true; }
     }
 
     public class Sprite : Object { }
