@@ -72,14 +72,11 @@ namespace TorroNia
                        1 << LayerMask.NameToLayer("Entity");
             }
         }
-        /// <summary>
-        /// Despite the name, the mask holds Terrain and Construction, not Obstacle.
-        /// </summary>
         public static int ConstructionObstacle
         {
             get
             {
-                return 1 << LayerMask.NameToLayer(Terrain)| 1 << LayerMask.NameToLayer(Construction);
+                return 1 << LayerMask.NameToLayer(Obstacle)| 1 << LayerMask.NameToLayer(Construction);
             }
         }
         public static int EffectPlayer

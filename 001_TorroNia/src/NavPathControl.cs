@@ -44,7 +44,7 @@ namespace TorroNia
         public static bool IsOnNavMesh(Vector3 pos, float dist = 3f)
         {
             NavMeshHit hit;
-            return NavMesh.SamplePosition(pos, out hit, 3, NavMesh.AllAreas);
+            return NavMesh.SamplePosition(pos, out hit, dist, NavMesh.AllAreas);
         }
 
         //尽量沿着导航网格寻找路线
@@ -340,20 +340,20 @@ namespace TorroNia
         }
 
         /// <summary>
-        /// True when each consecutive pair, from position along the path, links with a complete
-        /// path. The last path point is never used as a target, and path must not be empty.
+        /// True when each consecutive pair, from position along the path to its last point, links
+        /// with a complete path. path must not be empty.
         /// </summary>
         public bool CheckPath(List<Vector3> path, Vector3 position)
         {
             int length = path.Count;
             Vector3 current = position;
             Vector3 next = path[0];
-            for (int i = 0; i < length - 1; i++)
+            for (int i = 0; i < length; i++)
             {
                 if (NavMesh.CalculatePath(current, next, 255, mPath) && mPath.status == NavMeshPathStatus.PathComplete)
                 {
                     current = next;
-                    next = path[i + 1];
+                    if (i + 1 < length) next = path[i + 1];
                     continue;
                 }
                 else

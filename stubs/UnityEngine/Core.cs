@@ -190,6 +190,7 @@ namespace UnityEngine
     {
         int mMask;
         public static implicit operator int(LayerMask mask) => mask.mMask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { mMask = intVal };
         public static int NameToLayer(string layerName) => TagManager.NameToLayer(layerName);
     }
 
