@@ -20,7 +20,7 @@ namespace TorroNia.Tests
             ((System.Collections.IDictionary)typeof(EventMa).GetField("eventMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             Application.logMessageReceived += OnLog;
             ResourcesMa.loadType = TorroNia.PD.ELoadType.Resource;
-            foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop), typeof(AudioMa) })
+            foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop), typeof(AudioMa), typeof(ResourcesMa), typeof(DownMaMono) })
                 foreach (var f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static))
                     if (f.GetValue(null) is System.Collections.IEnumerable && f.FieldType != typeof(string)) f.FieldType.GetMethod("Clear").Invoke(f.GetValue(null), null);
                     else if (f.FieldType == typeof(bool) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, f.FieldType == typeof(bool) ? false : null);

@@ -95,8 +95,8 @@ namespace TorroNia
                 string md5 = BuildFileMd5(item, out subIndex);
                 string path = item.Substring(ABPath.GetPath().Length);
 
-                // Each line has the form relativePath:md5:number, for example "ui/main:<32 hex
-                // chars>:<number>".
+                // Each line has the form relativePath:md5:size, for example "ui/main:<32 hex
+                // chars>:<bytes>".
                 string WriteLine = string.Format("{0}:{1}:{2}", path, md5, subIndex);
 
                 //替换掉原有的行
@@ -175,7 +175,7 @@ namespace TorroNia
                     // Gives 32 lowercase hex characters; for example, bytes 0xAB 0x01 become
                     // "ab01".
                     md5Value = BitConverter.ToString(md5Info).Replace("-", "").ToLower();
-                    size = md5Info.Length * 128;
+                    size = (int)fs.Length;
                 }
             }
             catch (Exception ex)

@@ -134,7 +134,8 @@ namespace TorroNia
             var sb = new StringBuilder();
             foreach (var item in map)
             {
-                sb.AppendLine($"{item.Key}:{item.Value}");
+                // CRLF, the line break AnalyzeMapTxt splits on.
+                sb.Append($"{item.Key}:{item.Value}\r\n");
             }
             string text = sb.ToString();
             using (FileStream fs = File.Create(Application.persistentDataPath + "/" + mapAssetFile))
