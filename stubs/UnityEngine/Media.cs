@@ -194,7 +194,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => mValues[name] = value;
         public float GetFloat(string name) => mValues.TryGetValue(name, out var v) ? (float)v : 0f;
         public Vector4 GetVector(string name) => mValues.TryGetValue(name, out var v) ? (Vector4)v : default;
-        public Color GetColor(string name) => mValues.TryGetValue(name, out var v) ? (Color)v : default;
         public bool SetPass(int pass) => true;
     }
 
