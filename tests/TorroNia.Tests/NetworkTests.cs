@@ -103,7 +103,8 @@ namespace TorroNia.Tests
             var early = new TestNet();
             early.StartNetWork("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
             using var client = server.AcceptTcpClient();
-            System.Threading.Thread.Sleep(200);
+            var connector = (Connector)typeof(NetWork).GetField("m_Connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(early);
+            for (int i = 0; i < 500 && connector.NetState != eNetState.NS_ConnectSuccessed; i++) System.Threading.Thread.Sleep(5);
             early.SendRPC(1);
             Assert.True(Pump(early, () => early.events.Contains("dropped")));
             Assert.DoesNotContain("connected", early.events);
