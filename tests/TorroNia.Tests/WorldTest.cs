@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TorroNia.Tests
 {
-    /// <summary>Each test starts from a reset world, an empty event hub and empty UI managers, and can read the log.</summary>
+    /// <summary>Each test starts from a reset world, an empty event hub and emptied static managers (UI, pop text, audio, resources, download), and can read the log.</summary>
     public abstract class WorldTest : IDisposable
     {
         protected readonly List<(string text, LogType type)> logs = new List<(string, LogType)>();
