@@ -28,10 +28,6 @@ namespace TorroNia
         private float initTimer = 6;
 
         /// <summary>
-        /// 初始化计时器
-        /// </summary>
-        private float initTime = 0;
-        /// <summary>
         /// Ma是队列初始化
         /// </summary>
         public bool isQueueInitMa = false;
@@ -227,6 +223,7 @@ namespace TorroNia
         /// <returns></returns>
         IEnumerator CheckInit(List<IMa> list, bool isQueue, System.Action onComplete = null)
         {
+            float initTime = 0;//初始化计时器, 每次检查各自计时
             while (true)
             {
                 yield return new WaitForSeconds(0.5f);
@@ -281,9 +278,6 @@ namespace TorroNia
                         initTime += 0.5f;
                         if (initTime >= initTimer)
                         {
-                            // initTime is a shared field. Resetting it gives the next CheckInit
-                            // run, such as CheckSystemInit, its own full budget.
-                            initTime = 0;
                             for (int i = 0; i < list.Count; i++)
                             {
                                 if (!list[i].IsInit)

@@ -98,9 +98,8 @@ namespace TorroNia
                     stackTrace = sb.ToString();
                 }
 
-                // Duplicates are keyed on the combined length of message and stack, so a report is
-                // skipped when an earlier one had the same length.
-                int sus = (condition + stackTrace).Length;
+                // Duplicates are keyed on the hash of message and stack, so only a repeated report is skipped.
+                int sus = (condition + stackTrace).GetHashCode();
                 foreach (var item in errorRepetion)
                 {
                     if (item == sus)

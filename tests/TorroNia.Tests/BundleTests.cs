@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 using TorroNia;
 using UnityEngine;
 using Xunit;
@@ -119,25 +117,13 @@ namespace TorroNia.Tests
                 { "/2/fx", Bundle("spark") }, { "/2/new", Bundle("fresh") }, { "/2/ui", Bundle("hello") },
             };
             var requested = new List<string>();
-            int port = 20000 + new System.Random().Next(20000);
-            using var http = new HttpListener();
-            http.Prefixes.Add($"http://127.0.0.1:{port}/");
-            http.Start();
-            Task.Run(() =>
+            using var http = Serve((path, body) =>
             {
-                while (http.IsListening)
-                {
-                    var ctx = http.GetContext();
-                    string path = ctx.Request.Url.AbsolutePath;
-                    lock (requested) requested.Add(path);
-                    var body = served.FirstOrDefault(s => path.EndsWith(s.Key)).Value;
-                    ctx.Response.StatusCode = body == null ? 404 : 200;
-                    if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
-                    ctx.Response.Close();
-                }
-            });
-            DownMaMono.serverUrl = $"http://127.0.0.1:{port}/unity/server.txt";
-            DownMaMono.serverUnityUrl = $"http://127.0.0.1:{port}/unity/";
+                lock (requested) requested.Add(path);
+                return served.FirstOrDefault(s => path.EndsWith(s.Key)).Value;
+            }, out string url);
+            DownMaMono.serverUrl = url + "unity/server.txt";
+            DownMaMono.serverUnityUrl = url + "unity/";
             var bundles = new Dictionary<string, AssetBundle>();
             DownMaMono.OnFileComplete += (name, ab) => bundles[name] = ab;
 

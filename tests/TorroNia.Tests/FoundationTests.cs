@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Threading.Tasks;
 using TorroNia;
 using TorroNia.Example;
 using UnityEngine;
@@ -91,9 +89,17 @@ namespace TorroNia.Tests
         }
 
         [Fact]
-        public void F2_PlainCheck_GivesUpAfterTimeout()
+        public void F2_PlainCheck_GivesUpAfterTimeout_EachRunWithItsOwnBudget()
         {
             var frame = StartFramework();
+            frame.PrepareSystem(false);
+            frame.AddMB<ReadyMa>("late");
+            bool lateDone = false;
+            frame.CheckSystemInit(() => lateDone = true);
+            UnityHost.Step(120);
+            ((ReadyMa)frame.systemMaList[0]).Init();
+            Assert.True(UnityHost.RunUntil(() => lateDone, 60));
+
             frame.PrepareSystem(false);
             frame.AddMB<ReadyMa>("never");
             bool done = false;
@@ -187,7 +193,7 @@ namespace TorroNia.Tests
         }
 
         [Fact]
-        public void F6_Logging_RecordsAsSwitched_AndReportsErrorOnce()
+        public void F6_Logging_RecordsAsSwitched_AndReportsEachDistinctErrorOnce()
         {
             UnityHost.RunStartupMethods(typeof(PLDebug).Assembly);
             PLDebug.mLogList.Clear();
@@ -199,32 +205,19 @@ namespace TorroNia.Tests
             Assert.Single(PLDebug.mLogList);
             Assert.StartsWith("kept", PLDebug.mLogList[0]);
 
-            int port = 20000 + new System.Random().Next(20000);
-            using var http = new HttpListener();
-            http.Prefixes.Add($"http://127.0.0.1:{port}/");
-            http.Start();
-            PLDebug.url = $"http://127.0.0.1:{port}/";
-            string body = null;
-            int posts = 0;
-            var serve = Task.Run(() =>
+            var reports = new System.Collections.Generic.List<string>();
+            using var http = Serve((path, body) =>
             {
-                while (true)
-                {
-                    var ctx = http.GetContext();
-                    posts++;
-                    body = new System.IO.StreamReader(ctx.Request.InputStream).ReadToEnd();
-                    ctx.Response.StatusCode = 200;
-                    ctx.Response.Close();
-                }
-            });
-            for (int i = 0; i < 2; i++) PLDebug.LogError("report " + port);
-            Assert.True(UnityHost.RunUntil(() => { System.Threading.Thread.Sleep(5); return body != null; }, 500), string.Join("\n", logs.Select(l => l.text)));
-            System.Threading.Thread.Sleep(300);
+                var report = JsonUtility.FromJson<DebugDataEx>(body);
+                lock (reports) reports.Add(string.IsNullOrEmpty(report.stackTrace) ? "no stack" : report.context);
+                return new byte[0];
+            }, out PLDebug.url);
+            foreach (var text in new[] { "report A", "report A", "report B" }) PLDebug.LogError(text);
+            Assert.True(UnityHost.RunUntil(() => { System.Threading.Thread.Sleep(5); lock (reports) return reports.Contains("report B") && reports.Contains("report A"); }, 500));
+            PLDebug.LogError("last report");
+            Assert.True(UnityHost.RunUntil(() => { System.Threading.Thread.Sleep(5); lock (reports) return reports.Contains("last report"); }, 500));
             PLDebug.url = null;
-            Assert.Equal(1, posts);
-            var report = JsonUtility.FromJson<DebugDataEx>(body);
-            Assert.Equal("report " + port, report.context);
-            Assert.False(string.IsNullOrEmpty(report.stackTrace));
+            Assert.Equal(new[] { "last report", "report A", "report B" }, reports.OrderBy(r => r));
         }
 
         [Fact]

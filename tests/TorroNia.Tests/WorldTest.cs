@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
 using System.Reflection;
+using System.Threading.Tasks;
 using TorroNia;
 using UnityEngine;
 using Xunit;
@@ -31,6 +34,30 @@ namespace TorroNia.Tests
         public void Dispose()
         {
             Application.logMessageReceived -= OnLog;
+        }
+
+        /// <summary>A small HTTP server on 127.0.0.1, on a port found free: answer gets each request's path and body and gives the reply's body, or null for 404.</summary>
+        protected static HttpListener Serve(Func<string, string, byte[]> answer, out string url)
+        {
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add(url);
+            http.Start();
+            Task.Run(() =>
+            {
+                while (http.IsListening)
+                {
+                    var ctx = http.GetContext();
+                    var body = answer(ctx.Request.Url.AbsolutePath, new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    ctx.Response.StatusCode = body == null ? 404 : 200;
+                    if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                }
+            });
+            return http;
         }
 
         /// <summary>Builds the start scene as the example does and runs it until the framework is initialised.</summary>
