@@ -111,7 +111,14 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized &&
-            (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+            (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && SerializedType(f.FieldType);
+
+        /// <summary>Whether Unity serializes a field of this type; a clone keeps its own value of any other (a plain class, a delegate, a system collection).</summary>
+        static bool SerializedType(Type t) =>
+            t.IsArray ? SerializedType(t.GetElementType())
+            : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? SerializedType(t.GetGenericArguments()[0])
+            : t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly
+              || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
         internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
@@ -126,6 +133,8 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             Type t = v.GetType();
+            // Listeners added at run time are not copied: the clone gets an event of its own.
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
             if (v is Array arr)
             {

@@ -10,14 +10,16 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    public abstract class UnityEventBase { }
+
+    public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> mCalls = new List<UnityAction>();
         public void AddListener(UnityAction call) => mCalls.Add(call);
         public void Invoke() { foreach (var c in mCalls.ToList()) c(); }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> mCalls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => mCalls.Add(call);
@@ -48,6 +50,7 @@ namespace UnityEngine.EventSystems
     public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        [Serializable]
         public class Entry
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;

@@ -11,10 +11,15 @@ namespace TorroNia.Tests
     /// <summary>A screen that records what the managers hand it.</summary>
     public class RecordingUI : BaseUI
     {
+        public const int HeardEventId = 500;
         public bool initResult = true;
         public List<object> refreshed = new List<object>();
-        public int closed;
-        public override bool OnInit(object arg) => initResult;
+        public int closed, heard;
+        public override bool OnInit(object arg)
+        {
+            eventc.RegisterEvent(HeardEventId, () => heard++);
+            return initResult;
+        }
         public override void OnRefreshUI(object arg) => refreshed.Add(arg);
         public override void OnCloseUI() => closed++;
 
@@ -73,10 +78,13 @@ namespace TorroNia.Tests
             Assert.Equal(1, clicks);
 
             bag.DestroyUI();
+            Assert.Null(UIMa.GetUIBase<RecordingUI>(1));
+            var again = UIMa.ShowUI<RecordingUI>(1);
             UnityHost.Step();
             Assert.True(bag == null);
-            Assert.Null(UIMa.GetUIBase<RecordingUI>(1));
-            Assert.NotSame(bag, UIMa.ShowUI(1));
+            Assert.NotSame(bag, again);
+            EventMa.Notify(RecordingUI.HeardEventId);
+            Assert.Equal(1, again.heard);
         }
 
         [Fact]
@@ -179,10 +187,15 @@ namespace TorroNia.Tests
         public void U4_ListAndPropertyHelpers()
         {
             var list = new GameObject("list").transform;
-            Child<RectTransform>(list, "row").sizeDelta = new Vector2(100, 30);
+            var row = Child<RectTransform>(list, "row");
+            row.sizeDelta = new Vector2(100, 30);
+            int rowClicks = 0;
+            row.gameObject.AddComponent<Button>().onClick.AddListener(() => rowClicks++);
             var rows = new List<int>();
             UITool.RefreshChild(3, list, (g, i) => rows.Add(i));
             Assert.Equal(3, list.childCount);
+            list.GetChild(2).GetComponent<Button>().OnPointerClick(null);
+            Assert.Equal(0, rowClicks);
             UITool.RefreshChild(1, list, (g, i) => rows.Add(i));
             Assert.Equal(new[] { 0, 1, 2, 0, 1, 2 }, rows);
             Assert.Equal(new[] { true, false, false }, Enumerable.Range(0, 3).Select(i => list.GetChild(i).gameObject.activeSelf));
@@ -265,21 +278,27 @@ namespace TorroNia.Tests
 
             var mgr = Singleton<SysMsgMgr>.I;
             mgr.SetMsg(ESysRedType.BagStarLv3, "", true);
-            var dot = UnityHost.BuildScene("dot", root =>
+            Image Dot(string guid) => UnityHost.BuildScene("dot", root =>
             {
                 root.AddComponent<Image>();
-                root.AddComponent<SysMsgReciever>().ListType.Add(ESysRedType.BagLv1);
+                var reciever = root.AddComponent<SysMsgReciever>();
+                reciever.ListType.Add(ESysRedType.BagLv1);
+                typeof(SysMsgReciever).GetField("mGuid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(reciever, guid);
             }).GetComponent<Image>();
+            var dot = Dot("");
+            var heroDot = Dot("hero7");
             Assert.True(dot.enabled);
-            mgr.SetMsg(ESysRedType.BagStarLv3, "", false);
-            Assert.False(dot.enabled);
+            Assert.False(heroDot.enabled);
             mgr.SetMsg(ESysRedType.BagForgeLv3, "", true);
+            Assert.False(heroDot.enabled);
+            mgr.SetMsg(ESysRedType.BagStarLv3, "", false);
             Assert.True(dot.enabled);
             Assert.True(mgr.HasNew(ESysRedType.BagForgeLv2, ""));
             Assert.False(mgr.HasNew(ESysRedType.BagStarLv2, ""));
             Assert.False(mgr.HasNew(ESysRedType.BagLv1, "other"));
             Assert.False(mgr.IsParent(ESysRedType.BagStarLv2, ESysRedType.BagForgeLv3));
             mgr.SetMsg(ESysRedType.BagForgeLv3, "", false);
+            Assert.False(dot.enabled);
         }
 
         [Fact]

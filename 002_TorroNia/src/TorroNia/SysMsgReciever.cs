@@ -91,7 +91,7 @@ namespace TorroNia
                 }
             }
             if (!canShow) { return; }
-            Notify(isMsg);
+            Refresh();
         }
 
         public void Notify(bool isMsg)
