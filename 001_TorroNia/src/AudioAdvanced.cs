@@ -18,11 +18,11 @@ namespace TorroNia
                 return false;
             }
             // Names are separated by ':' and compared exactly. For example, "BGM_a:BGM_b" blocks
-            // while any pooled source holds either clip.
+            // while any pooled source is playing either clip.
             string[] mutexStrAry = audioConfig.mutexAudioNoPlay.Split(':');
             foreach (var item in mAudioDataList)
             {
-                if (item.AS.clip == null) continue;
+                if (item.AS.clip == null || !item.AS.isPlaying) continue;
                 string clipName = item.AS.clip.name;
                 foreach (var item2 in mutexStrAry)
                 {

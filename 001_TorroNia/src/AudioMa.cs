@@ -364,11 +364,10 @@ namespace TorroNia
                 AudioData data = mAudioDataList[i];
                 if (data.AS.isPlaying)
                 {
-                    // Compared with clip.name exactly; only the first playing match is stopped.
+                    // Compared with clip.name exactly; every playing match is stopped.
                     if (data.AS.clip.name == clipName)
                     {
                         data.AS.Stop();
-                        break;
                     }
                 }
             }

@@ -74,7 +74,8 @@ namespace TorroNia
 
       
         /// <summary>
-        /// Uses bloodPrefab when assigned, otherwise builds a centered TextMeshPro object.
+        /// Uses bloodPrefab when assigned, otherwise builds a centered TextMeshPro object; either
+        /// lives under this manager, so it lasts as long as the pool does.
         /// </summary>
         public GameObject CreateBlood()
         {
@@ -96,6 +97,7 @@ namespace TorroNia
                 bloodTxt.alignment = TextAlignmentOptions.Center;
                 bloodTxt.autoSizeTextContainer = true;
             }
+            bloodObj.transform.SetParent(transform);
 
             return bloodObj;
         }

@@ -51,7 +51,10 @@ namespace TorroNia
 
     protected override void OnDestroy()
     {
-      EventMa.Unregister(ABLoadCompleteArgs.EventId, OnLoadSceneEnd);
+      base.OnDestroy();
+      EventMa.Unregister(ABLoadCompleteArgs.EventId, OnLoadSceneAB);
+      EventMa.Unregister(EndLoadEndSceneArgs.EventId, OnLoadSceneEnd);
+      EventMa.Unregister(TorroNiaInitArgs.EventId, OnInitFrame);
     }
   }
 }

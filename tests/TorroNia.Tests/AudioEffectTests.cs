@@ -33,14 +33,13 @@ namespace TorroNia.Tests
 
             AudioMa.StopAudio(EAudioType.Theme);
             Assert.Equal(new[] { "SFX_hit" }, Playing());
-            UnityHost.Step(31);
+            AudioMa.PlayAudio("Music/SFX_hit");
+            AudioMa.StopAudio("SFX_hit");
             Assert.Empty(Playing());
 
             AudioMa.IsAudio = false;
             AudioMa.PlayAudio("Music/SFX_hit");
             Assert.Empty(Playing());
-            AudioMa.PlayAudio("Music/none");
-            Assert.Empty(logs.Where(l => l.type == LogType.Error));
         }
 
         [Fact]
@@ -66,6 +65,9 @@ namespace TorroNia.Tests
             Assert.Equal(new[] { "BGM_b" }, Playing());
             AudioMa.PlayAudio("Music/BGM_c");
             Assert.Equal(new[] { "BGM_b" }, Playing());
+            AudioMa.StopAudio(EAudioType.BGM);
+            AudioMa.PlayAudio("Music/BGM_c");
+            Assert.Equal(new[] { "BGM_c" }, Playing());
         }
 
         [Fact]

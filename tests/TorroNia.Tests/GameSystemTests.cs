@@ -24,7 +24,8 @@ namespace TorroNia.Tests
             int start = 0, end = 0;
             EventMa.Register(StartLoadSceneArgs.EventId, () => start++);
             EventMa.Register(EndLoadEndSceneArgs.EventId, () => end++);
-            UnityHost.RegisterScene("scenes_02", () => new GameObject("level").AddComponent<LevelMaMono>());
+            foreach (var scene in new[] { "scenes_02", "scenes_03" })
+                UnityHost.RegisterScene(scene, () => new GameObject("level").AddComponent<LevelMaMono>());
             var frame = StartFramework();
             var old = new GameObject("old");
 
@@ -32,7 +33,7 @@ namespace TorroNia.Tests
             Assert.True(UnityHost.RunUntil(() => end == 1, 10));
             Assert.Equal(1, start);
             Assert.True(old == null);
-            Assert.NotNull(frame.transform);
+            Assert.True(frame != null);
             Assert.Equal(1, Singleton<SceneMa>.I.GetCurLevel());
             Assert.True(SceneMa.HasScene("scenes_02"));
 
@@ -40,7 +41,14 @@ namespace TorroNia.Tests
             Assert.Equal(2, end);
 
             UnityHost.Step();
+            var firstLevel = LevelMaMono.I;
+            frame.StartCoroutine(Singleton<SceneMa>.I.LoadScene("scenes_03"));
+            Assert.True(UnityHost.RunUntil(() => end == 3, 10));
+            UnityHost.Step();
+            Assert.True(firstLevel == null);
+            Assert.True(LevelMaMono.I.IsInit);
             EventMa.Notify(EndLoadEndSceneArgs.EventId);
+            Assert.DoesNotContain(logs, l => l.type != LogType.Log);
             var spawned = LevelMaMono.I.InstanceObj(new GameObject("enemy"));
             Assert.Same(frame.entity, spawned.transform.parent);
         }

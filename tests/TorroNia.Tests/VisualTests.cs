@@ -218,20 +218,25 @@ namespace TorroNia.Tests
         [Fact]
         public void V6_BloodText_RisesReturnsAndIsReused()
         {
-            UnityHost.BuildScene("blood", root => root.AddComponent<BloodSpriteMa>());
+            var frame = StartFramework();
+            frame.AddMB<BloodSpriteMa>("blood");
             var hero = new GameObject("hero");
             hero.transform.position = new Vector3(1, 2, 3);
             EventMa.Notify(BloodBounceArgs.EventId, new BloodBounceArgs { go = hero, text = "-10" });
+            float start = Time.time;
             var text = Object.FindObjectOfType<TextMeshPro>();
             Assert.Equal("-10", text.text);
             Assert.Equal("Effect", text.GetComponent<MeshRenderer>().sortingLayerName);
-            UnityHost.Step(30);
+            UnityHost.Step(29);
             Assert.Equal(2.25f, text.transform.position.y, 1);
             Assert.True(UnityHost.RunUntil(() => !text.gameObject.activeSelf, 40));
-            Assert.InRange(Time.time, 1f, 1.05f);
+            Assert.InRange(Time.time - start, 0.95f, 1.05f);
             Assert.Equal(new Vector3(1, 2.5f, 3), text.transform.position);
 
-            EventMa.Notify(BloodBounceArgs.EventId, new BloodBounceArgs { go = hero, text = "+5" });
+            UnityHost.RegisterScene("scenes_02", () => { });
+            frame.StartCoroutine(Singleton<SceneMa>.I.LoadScene("scenes_02"));
+            UnityHost.Step(2);
+            EventMa.Notify(BloodBounceArgs.EventId, new BloodBounceArgs { go = new GameObject("next hero"), text = "+5" });
             Assert.Equal("+5", text.text);
             Assert.Single(Object.FindObjectsOfType<TextMeshPro>());
         }
