@@ -190,9 +190,9 @@ public class ActivityDateTool
 			{
 				data.weeks = new List<int> ();
 				string[] strWeek = week.Split (new char[]{ ',' });
-				// Only comma-separated weekdays are read. A single day or a dash range leaves
-				// weeks as an empty list, not null.
-				if (strWeek.Length > 0 && week.Contains (",")) 
+				// Comma-separated weekdays are read, a single day as a list of one. A dash range
+				// leaves weeks as an empty list, not null.
+				if (strWeek.Length > 0) 
 				{
 					foreach (string s in strWeek) 
 					{

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 namespace TorroNia
@@ -18,14 +19,13 @@ namespace TorroNia
             // in minValue..maxValue-1.
             System.Random ra = new System.Random((int)DateTime.Now.Ticks);
 
-            // The array starts zero-filled, and GetNum compares candidates against every slot,
-            // including ones not yet filled.
+            // GetNum compares candidates against the slots already filled only.
             int[] arrNum = new int[num];
             int tmp = 0;
             for (int i = 0; i <= num - 1; i++)
             {
                 tmp = ra.Next(minValue, maxValue);
-                arrNum[i] = GetNum(arrNum, tmp, minValue, maxValue, ra);
+                arrNum[i] = GetNum(arrNum.Take(i).ToArray(), tmp, minValue, maxValue, ra);
             }
             return arrNum;
         }

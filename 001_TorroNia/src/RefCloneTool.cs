@@ -42,7 +42,9 @@ namespace TorroNia
             for (int i = 0; i < fieldinfo.Length; i++)
             {
                 //寻找目标对象里面有没有同源对象相同的字段
-                targetFieldInfo = targetType.GetField(fieldinfo[i].Name);
+                targetFieldInfo = targetType.GetField(fieldinfo[i].Name, BindingFlags.Instance |
+                                                                         BindingFlags.Public |
+                                                                         BindingFlags.NonPublic);
 
                 if (targetFieldInfo == null)
                 {

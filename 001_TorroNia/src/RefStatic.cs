@@ -47,18 +47,16 @@ namespace TorroNia
         /// </summary>
         public static FieldInfo RefStaticField(this object t, string name, bool searchUp = false)
         {
-            // Only non-public static fields of the exact runtime type are found; searchUp is
-            // ignored.
-            return t.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+            // Non-public static fields of the runtime type, or with searchUp of its base types too.
+            return SearchField(t, name, searchUp, BindingFlags.NonPublic | BindingFlags.Static);
         }
         /// <summary>
         /// 设置成员值，private 、inherit 字段只能获取 FieldInfo
         /// </summary>
         public static FieldInfo RefSetStaticFieldVal(this object t, string name, object val, bool searchUp = false)
         {
-            // A non-public static field is found only on the exact runtime type; searchUp is
-            // ignored.
-            FieldInfo field = t.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+            // A non-public static field of the runtime type, or with searchUp of its base types too.
+            FieldInfo field = SearchField(t, name, searchUp, BindingFlags.NonPublic | BindingFlags.Static);
             if (field != null)
             {
                 field.SetValue(t, val);
@@ -108,7 +106,7 @@ namespace TorroNia
         /// <param name="name"></param>
         /// <param name="parentSearch"></param>
         /// <returns></returns>
-        private static FieldInfo SearchField(object t, string name, bool parentSearch)
+        private static FieldInfo SearchField(object t, string name, bool parentSearch, BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
         {
             FieldInfo field = null;
             //查询基类
@@ -118,13 +116,13 @@ namespace TorroNia
                 // classes.
                 for (Type type = t.GetType(); field == null && type != null; type = type.BaseType)
                 {
-                    field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                    field = type.GetField(name, flags);
                 }
             }
             //不查找基类
             else
             {
-                field = t.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                field = t.GetType().GetField(name, flags);
             }
 
             //返回信息

@@ -20,7 +20,7 @@ namespace TorroNia
             dic.Add(ERegexVerify.Iphone, @"^(13[0-9]|14[5|7]|15[0|1|2|3|5|6|7|8|9]|18[0|1|2|3|5|6|7|8|9])\d{8}$");
             dic.Add(ERegexVerify.InternetURL, @"[a-zA-z]+://[^\s]*");
             dic.Add(ERegexVerify.Email, @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
-            dic.Add(ERegexVerify.ChinaIdentity, @"^\d{15}|\d{18}$");
+            dic.Add(ERegexVerify.ChinaIdentity, @"^(\d{15}|\d{18})$");
             dic.Add(ERegexVerify.Number, @"^[0-9]*$");
             dic.Add(ERegexVerify.Letter24, @"^[A-Za-z]+$");
 

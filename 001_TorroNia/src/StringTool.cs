@@ -81,7 +81,13 @@ namespace TorroNia
 
                 }
 
-                result += NumberToChinese(int.Parse(strNumber.Substring(1, strNumber.Length - 1)));
+                string rest = strNumber.Substring(1, strNumber.Length - 1);
+                int restNumber = int.Parse(rest);
+                // A rest of 0 adds nothing; a rest that begins with 0 gets one 零 before it.
+                if (restNumber > 0)
+                {
+                    result += (rest[0] == '0' ? "零" : "") + NumberToChinese(restNumber);
+                }
             }
 
             return result;

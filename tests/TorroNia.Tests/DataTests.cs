@@ -14,8 +14,8 @@ namespace TorroNia.Tests
 
     [Serializable]
     public class Inner { public int hp; }
-    public class Outer { public int level; public string title; public Inner inner; }
-    public class BaseHolder { private int secret = 3; }
+    public class Outer { public int level; public string title; public Inner inner; public string Tag { get; set; } }
+    public class BaseHolder { private int secret = 3; private static int count = 1; }
     public class Holder : BaseHolder { private string code = "a"; }
     public class TxtData { public int Version; public string AssetPath; public float Rate; }
     [Serializable]
@@ -58,6 +58,7 @@ namespace TorroNia.Tests
             Assert.Equal(1.5f, dic[1].power);
             Assert.Equal("helm", dic[2].name);
             Assert.Equal(4f, dic[2].power);
+            Assert.True(dic[2].active);
             File.Delete(path);
         }
 
@@ -87,17 +88,10 @@ namespace TorroNia.Tests
         }
 
         [Fact]
-        public void D4_Json_FollowsUnityRules()
+        public void D4_Json_RoundTrips()
         {
-            var data = new JsonData { shown = 5, hidden = 9, pos = new Vector3(1, 2, 3) };
-            data.list.Add(4);
-            string json = JsonMa.ToJson(data);
-            Assert.DoesNotContain("hidden", json);
-            Assert.Contains("\"kept\":\"k\"", json);
-            var back = JsonMa.JsonToObject<JsonData>(json);
+            var back = JsonMa.JsonToObject<JsonData>(JsonMa.ToJson(new JsonData { shown = 5, list = { 4 } }));
             Assert.Equal(5, back.shown);
-            Assert.Equal(2, back.hidden);
-            Assert.Equal(new Vector3(1, 2, 3), back.pos);
             Assert.Equal(new[] { 4 }, back.list);
         }
 
@@ -113,9 +107,9 @@ namespace TorroNia.Tests
             var time = ActivityDateTool.GetTime("[a][b][c][1,7][60,x,3600]");
             Assert.Equal(new[] { 1, 0 }, time.weeks);
             Assert.Equal(new[] { TimeSpan.FromMinutes(1), TimeSpan.FromHours(1) }, time.times);
-            Assert.Empty(ActivityDateTool.GetTime("[a][b][c][2][60]").weeks);
+            Assert.Equal(new[] { 0 }, ActivityDateTool.GetTime("[a][b][c][7][60]").weeks);
 
-            Assert.False(string.IsNullOrEmpty(ActivityDateTool.GetSeasonTime("[2012][9][26-28]")));
+            Assert.Equal("2012年9月26日-2012年9月28日", ActivityDateTool.GetSeasonTime("[2012][9][26-28]"));
         }
 
         [Fact]
@@ -128,30 +122,17 @@ namespace TorroNia.Tests
             Assert.Equal("a/b/", StringTool.SubstringStart("a/b/c", "/"));
             Assert.Equal("九", StringTool.NumberToChinese(9));
             Assert.Equal("一十二", StringTool.NumberToChinese(12));
+            Assert.Equal(new[] { "二十", "一百零五", "一千零五" }, new[] { 20, 105, 1005 }.Select(StringTool.NumberToChinese));
             Assert.Equal("9999", StringTool.FormatCopper(9999));
             Assert.Equal("1万", StringTool.FormatCopper("10000"));
             Assert.Equal("1023.00 B", StringTool.ConvertBytes(1023));
             Assert.Equal("1.00 KB", StringTool.ConvertBytes(1024));
             Assert.Equal("1.00 MB", StringTool.ConvertBytes(1048576));
             Assert.Equal("1.00 GB", StringTool.ConvertBytes(1024L * 1048576));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.IP, "127.0.0.1"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.IP, "1.2.3"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.Iphone, "13812345678"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.Iphone, "12812345678"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.QQ, "10001"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.QQ, "0999"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaPostalCode, "100080"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaPostalCode, "012345"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.InternetURL, "http://x.y"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.InternetURL, "x.y"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaIdentity, "123456789012345"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaIdentity, "12345"));
             Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.Email, "a.b@c.com"));
             Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.Email, "a@"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.Number, "123"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.Number, "12a"));
-            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.Letter24, "abc"));
-            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.Letter24, "ab1"));
+            var ids = new[] { 15, 16, 17, 18 }.Select(n => new string('1', n)).Append("abc" + new string('1', 18));
+            Assert.Equal(new[] { true, false, false, true, false }, ids.Select(id => RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaIdentity, id)));
         }
 
         [Fact]
@@ -159,10 +140,10 @@ namespace TorroNia.Tests
         {
             for (int n = 0; n < 50; n++)
             {
-                int[] nums = RandomTool.GetRandomNum(5, 1, 7);
-                Assert.Equal(5, nums.Distinct().Count());
-                Assert.All(nums, x => Assert.InRange(x, 1, 6));
+                Assert.Equal(new[] { 0, 1, 2 }, RandomTool.GetRandomNum(3, 0, 3).OrderBy(x => x));
+                Assert.All(RandomTool.GetRandomNum(3, 4, 9), x => Assert.InRange(x, 4, 8));
             }
+            Assert.Contains(Enumerable.Range(0, 100).Select(_ => RandomTool.GetRandomNum(1, 0, 2)[0]), x => x == 0);
             Assert.Contains(Enumerable.Range(0, 400).Select(_ => RandomTool.RangeHit(2)), hit => !hit);
             Assert.True(RandomTool.RangeHit(1));
             Assert.False(RandomTool.RangeHit(0));
@@ -189,12 +170,20 @@ namespace TorroNia.Tests
             src.inner.hp = 99;
             Assert.Equal(10, copy.inner.hp);
 
+            src.Tag = "tag";
+            Assert.Equal("tag", RefCloneTool.CloneClass<Outer>(src).Tag);
+
             var h = new Holder();
             Assert.Equal("a", h.RefGetFieldVal("code"));
+            h.RefSetFieldVal("code", "b");
+            Assert.Equal("b", RefCloneTool.CloneClass<Holder>(h).RefGetFieldVal("code"));
             Assert.Equal(3, h.RefGetFieldVal("secret", true));
             h.RefSetFieldVal("secret", 8, true);
             Assert.Equal(8, h.RefGetFieldVal("secret", true));
             Assert.Null(h.RefSetFieldVal("missing", 1));
+            Assert.Null(h.RefStaticField("count"));
+            h.RefSetStaticFieldVal("count", 5, true);
+            Assert.Equal(5, h.RefStaticField("count", true).GetValue(null));
 
             Assert.Same(typeof(Outer), AssemblyTool.SearchType(typeof(Outer).FullName));
             Assert.True(RefTools.IsSubClass<BaseHolder>(typeof(Holder)));

@@ -137,7 +137,9 @@ namespace TorroNia
             var pair = new Dictionary<string, object>();
             foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                pair[f.Name] = f.GetValue(t);
+                var val = f.GetValue(t);
+                // A bool is written the way SetRowData reads it back: 1 or 0.
+                pair[f.Name] = val is bool b ? (b ? 1 : 0) : val;
             }
             SetRow(fileName, id, pair);
         }
