@@ -265,7 +265,14 @@ namespace TorroNia
         void HeadLenCallBack(IAsyncResult result)
         {
             if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
-            m_BufferInfo.nReadSize += m_NetStream.EndRead(result);
+            int nRead = m_NetStream.EndRead(result);
+            if (nRead == 0)
+            {
+                // The server closed the connection: a drop, which the next Update reports.
+                m_eCurNetState = eNetState.NS_ConnectDropped;
+                return;
+            }
+            m_BufferInfo.nReadSize += nRead;
             // Reads may return short, so keep reading until the whole field has arrived.
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
             {
@@ -304,7 +311,14 @@ namespace TorroNia
         {
             // Runs on a socket callback thread, so OnReceived handlers do too.
             if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
-            m_BufferInfo.nReadSize += m_NetStream.EndRead(result);
+            int nRead = m_NetStream.EndRead(result);
+            if (nRead == 0)
+            {
+                // The server closed the connection: a drop, which the next Update reports.
+                m_eCurNetState = eNetState.NS_ConnectDropped;
+                return;
+            }
+            m_BufferInfo.nReadSize += nRead;
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
             {
                 m_NetStream.BeginRead(m_byReceiveBuf, m_BufferInfo.nReadSize, m_BufferInfo.nBufferSize - m_BufferInfo.nReadSize,

@@ -215,7 +215,8 @@ namespace TorroNia
       AssetBundleCreateRequest abq = AssetBundle.LoadFromFileAsync(path);
       abq.completed += operation =>
       {
-        if (operation.isDone)
+        // The request is always done here; a file that did not load leaves assetBundle null.
+        if (abq.assetBundle != null)
         {
           ABInfo info = new ABInfo();
           // Keyed by the bundle's own name, which is the key AddObject later looks up via ab.name.

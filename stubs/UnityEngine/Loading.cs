@@ -120,10 +120,6 @@ namespace UnityEngine.Networking
         public string text => mData == null ? null : System.Text.Encoding.UTF8.GetString(mData);
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
-    public class DownloadHandlerAssetBundle : DownloadHandler
-    {
-        public static AssetBundle GetContent(UnityWebRequest www) => AssetBundle.FromBytes(www.downloadHandler?.data, Path.GetFileName(www.url));
-    }
 
     public class UnityWebRequest
     {

@@ -223,7 +223,9 @@ namespace UnityEngine
         {
             if (isDone || (mWork != null && !mWork())) return;
             isDone = true;
-            mCompleted?.Invoke(this);
+            // As Unity does, a handler's exception is logged and the frame goes on.
+            try { mCompleted?.Invoke(this); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         public event Action<AsyncOperation> completed

@@ -59,8 +59,9 @@ namespace TorroNia.Tests
             TestABConfig();
             string[] storedAtEvent = null;
             EventMa.Register(ABLoadCompleteArgs.EventId, () => storedAtEvent = ResourcesMa.allObjectDic.Keys.OrderBy(k => k).ToArray());
-            GameConfig.I.LoadAB(new[] { "ui", "fx" });
+            GameConfig.I.LoadAB(new[] { "ui", "missing", "fx" });
             Assert.True(UnityHost.RunUntil(() => storedAtEvent != null, 100));
+            Assert.Contains(logs, l => l.type == LogType.Error && l.text == "加载出错: " + ResourcesMa.TestABPath + "missing");
             Assert.Equal(new[] { "bye.txt", "hello.txt", "spark.txt" }, storedAtEvent);
             Assert.Equal(new[] { "bye.txt", "hello.txt" }, ResourcesMa.memoryABNameDic["ui"].pathList.OrderBy(p => p));
         }
@@ -79,6 +80,7 @@ namespace TorroNia.Tests
             Directory.CreateDirectory(root);
             File.WriteAllText(root + "ui", "abc");
             File.WriteAllText(root + "fx", "fx bytes");
+            ABVersion.BuildVersion();
             ABVersion.BuildVersion();
             Assert.Equal(new[] { Line(root, "fx"), Line(root, "ui") }, File.ReadAllLines(ABVersion.versionFilePath).OrderBy(l => l));
 

@@ -86,7 +86,7 @@ namespace TorroNia.Tests
         }
 
         [Fact]
-        public void N1_ConnectFailure_AndSendWhileNotWorking()
+        public void N1_ConnectFailure_SendWhileNotWorking_AndRemoteClose()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -109,6 +109,13 @@ namespace TorroNia.Tests
             Assert.True(Pump(early, () => early.events.Contains("dropped")));
             Assert.DoesNotContain("connected", early.events);
             early.StopNetWork();
+
+            var closed = new TestNet();
+            closed.StartNetWork("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+            var remote = server.AcceptTcpClient();
+            Assert.True(Pump(closed, () => closed.events.Contains("connected")));
+            remote.Close();
+            Assert.True(Pump(closed, () => closed.events.Contains("dropped")));
             server.Stop();
         }
 

@@ -60,7 +60,8 @@ namespace TorroNia
             // with its old lines unchanged.
             if (abNameList == null)
             {
-                needUpdatePathList = files.ToList();
+                // The version file itself is not one of the listed files.
+                needUpdatePathList = files.Where(f => Path.GetFullPath(f) != Path.GetFullPath(versionFilePath)).ToList();
                 isUpdate = false;
             }
             else

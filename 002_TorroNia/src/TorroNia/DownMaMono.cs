@@ -72,7 +72,8 @@ namespace TorroNia
                     localAssetMap[item.Key] = item.Value;
 
                     SaveMapFile(localAssetMap);
-                    OnFileComplete?.Invoke(item.Key, DownloadHandlerAssetBundle.GetContent(request));
+                    // The request's handler is a plain buffer, so the bundle is loaded from the file just saved.
+                    OnFileComplete?.Invoke(item.Key, AssetBundle.LoadFromFile(Application.persistentDataPath + "/" + item.Key));
                 }
                 yield return new WaitForEndOfFrame();
             }
