@@ -135,34 +135,50 @@ namespace UnityEngine.AI
             return false;
         }
 
-        /// <summary>The nearest point on the boundary of the walkable region around the position.</summary>
+        /// <summary>
+        /// The nearest point on the boundary of the walkable region around the position, with the edge's horizontal
+        /// inward normal. An edge is a rectangle side where no other area lies beyond it; its ends count too, so an
+        /// inward corner where rectangles meet is on the boundary.
+        /// </summary>
         public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
         {
             hit = default;
             if (!SamplePosition(sourcePosition, out NavMeshHit start, float.PositiveInfinity, areaMask)) return false;
             Vector3 p = start.position;
+            var areas = Allowed(areaMask).ToList();
             float best = float.PositiveInfinity;
-            foreach (var a in Allowed(areaMask))
-            {
-                Vector3[] edges =
+            foreach (var a in areas)
+                for (int side = 0; side < 4; side++)
                 {
-                    new Vector3(a.rect.xMin, a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax)), new Vector3(a.rect.xMax, a.y, Mathf.Clamp(p.z, a.rect.yMin, a.rect.yMax)),
-                    new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, a.rect.yMin), new Vector3(Mathf.Clamp(p.x, a.rect.xMin, a.rect.xMax), a.y, a.rect.yMax),
-                };
-                foreach (var e in edges)
-                {
-                    Vector3 outward = e + (e - Closest(a, p)).normalized * 0.01f;
-                    bool boundary = (e - p).sqrMagnitude < 1e-8f ? !OnMesh(e + new Vector3(0.01f, 0, 0), areaMask) || !OnMesh(e - new Vector3(0.01f, 0, 0), areaMask) || !OnMesh(e + new Vector3(0, 0, 0.01f), areaMask) || !OnMesh(e - new Vector3(0, 0, 0.01f), areaMask) : !OnMesh(outward, areaMask);
-                    float d = Vector3.Distance(e, p);
-                    if (boundary && d < best) { best = d; hit = new NavMeshHit { position = e, distance = d, hit = true, normal = Vector3.up }; }
+                    // Sides 0 and 1 run along z at x = xMin, xMax; sides 2 and 3 along x at z = zMin, zMax.
+                    bool alongX = side >= 2;
+                    float at = side == 0 ? a.rect.xMin : side == 1 ? a.rect.xMax : side == 2 ? a.rect.yMin : a.rect.yMax;
+                    float outward = side % 2 == 0 ? -1f : 1f;
+                    var free = new List<(float lo, float hi)> { alongX ? (a.rect.xMin, a.rect.xMax) : (a.rect.yMin, a.rect.yMax) };
+                    foreach (var b in areas)
+                    {
+                        float acrossMin = alongX ? b.rect.yMin : b.rect.xMin, acrossMax = alongX ? b.rect.yMax : b.rect.xMax;
+                        if (!(outward > 0 ? acrossMin <= at && acrossMax > at : acrossMin < at && acrossMax >= at)) continue;
+                        float lo = alongX ? b.rect.xMin : b.rect.yMin, hi = alongX ? b.rect.xMax : b.rect.yMax;
+                        free = free.SelectMany(f => new[] { (f.lo, Math.Min(f.hi, lo)), (Math.Max(f.lo, hi), f.hi) }).Where(f => f.Item2 - f.Item1 > 1e-4f).ToList();
+                    }
+                    foreach (var f in free)
+                    {
+                        float along = Mathf.Clamp(alongX ? p.x : p.z, f.lo, f.hi);
+                        Vector3 e = alongX ? new Vector3(along, a.y, at) : new Vector3(at, a.y, along);
+                        float d = Vector3.Distance(e, p);
+                        if (d >= best) continue;
+                        best = d;
+                        hit = new NavMeshHit { position = e, distance = d, hit = true, normal = alongX ? new Vector3(0, 0, -outward) : new Vector3(-outward, 0, 0) };
+                    }
                 }
-            }
             return hit.hit;
         }
 
         /// <summary>
-        /// Corners from the start through the shared parts of the rectangles to the end: complete when the end is
-        /// reached, partial to the reachable point nearest the end, false when the start is not on the mesh.
+        /// Corners from the start through the shared parts of the rectangles to the end (none between them when the
+        /// straight segment stays on the areas): complete when the end is reached, partial to the reachable point
+        /// nearest the end, false when the start is not on the mesh.
         /// </summary>
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
@@ -180,8 +196,8 @@ namespace UnityEngine.AI
                 for (int j = 0; j < areas.Count; j++)
                     if (!prev.ContainsKey(j) && Touch(areas[i].rect, areas[j].rect)) { prev[j] = i; queue.Enqueue(j); }
             }
-            int goal = prev.Keys.FirstOrDefault(k => Inside(areas[k], targetPosition) && Mathf.Abs(areas[k].y - targetPosition.y) <= 1f);
-            bool complete = Inside(areas[goal], targetPosition) && Mathf.Abs(areas[goal].y - targetPosition.y) <= 1f;
+            int goal = prev.Keys.Where(k => Inside(areas[k], targetPosition) && Mathf.Abs(areas[k].y - targetPosition.y) <= 1f).DefaultIfEmpty(-1).First();
+            bool complete = goal >= 0;
             Vector3 end = targetPosition;
             if (!complete)
             {
@@ -191,7 +207,9 @@ namespace UnityEngine.AI
             var chain = new List<int>();
             for (int k = goal; k >= 0; k = prev[k]) chain.Insert(0, k);
             var corners = new List<Vector3> { sourcePosition };
-            for (int k = 0; k + 1 < chain.Count; k++)
+            // A straight segment on the allowed areas needs no corners between its ends.
+            bool straight = !Raycast(sourcePosition, end, out _, areaMask);
+            for (int k = 0; !straight && k + 1 < chain.Count; k++)
             {
                 Rect a = areas[chain[k]].rect, b = areas[chain[k + 1]].rect;
                 float x0 = Mathf.Max(a.xMin, b.xMin), x1 = Mathf.Min(a.xMax, b.xMax), z0 = Mathf.Max(a.yMin, b.yMin), z1 = Mathf.Min(a.yMax, b.yMax);

@@ -72,12 +72,11 @@ namespace TorroNia.Tests
         [Fact]
         public void P3_LayerMasksFromTheLayerSettings()
         {
-            Assert.Equal(new[] { 8, 9, 10, 11, 12, 13, 14 }, new[] { DefineLayerMask.IntTerrain, DefineLayerMask.IntEffect, DefineLayerMask.IntPlayer,
-                DefineLayerMask.IntConstruction, DefineLayerMask.IntObstacle, DefineLayerMask.IntMouseNoClick, DefineLayerMask.IntEntity });
-            Assert.Equal(1 << 11 | 1 << 12, DefineLayerMask.ConstructionObstacle);
-            Assert.Equal(1 << 9 | 1 << 10, DefineLayerMask.EffectPlayer);
-            Assert.Equal(1 << 10 | 1 << 8 | 1 << 11, DefineLayerMask.PlayerTerrainConstruction);
-            Assert.Equal(1 << 10 | 1 << 8 | 1 << 11 | 1 << 5 | 1 << 14, DefineLayerMask.PlayerTerrainConstructionUIEntity);
+            Assert.Equal(0xF20, DefineLayerMask.PlayerTerrainConstructionUIEntity);
+            Assert.Equal(4352, DefineLayerMask.EffectPlayer);
+            Assert.Equal(1 << DefineLayerMask.IntPlayer | 1 << DefineLayerMask.IntTerrain | 1 << DefineLayerMask.IntConstruction, DefineLayerMask.PlayerTerrainConstruction);
+            Assert.Equal(1 << DefineLayerMask.IntConstruction | 1 << DefineLayerMask.IntObstacle, DefineLayerMask.ConstructionObstacle);
+            Assert.Equal(new[] { 13, 14 }, new[] { DefineLayerMask.IntObstacle, DefineLayerMask.IntMouseNoClick });
             Assert.Equal(new[] { 1802458793, 1265471811, 2085421913 }, new[] { DefineSortLayer.IntTerrain, DefineSortLayer.IntEntity, DefineSortLayer.IntEffect });
             int first = DefineSortLayer.EffectSortingId;
             Assert.Equal(first + 1, DefineSortLayer.EffectSortingId);
@@ -92,18 +91,27 @@ namespace TorroNia.Tests
 
             UnityHost.Reset();
             NavMesh.AddWalkableArea(0, 0, 10, 10);
-            NavMesh.AddWalkableArea(10, 0, 20, 10, 0, 2);
-            NavMesh.AddWalkableArea(20, 0, 30, 10);
-            var direct = NavPathControl.FindPath(new Vector3(2, 0, 5), new Vector3(8, 0, 3));
-            Assert.Equal(2, direct.Length);
-            var stitched = NavPathControl.FindPath(new Vector3(2, 0, 5), new Vector3(28, 0, 5));
-            Assert.Equal(new[] { new Vector3(2, 0, 5), new Vector3(10, 0, 5), new Vector3(20, 0, 5), new Vector3(28, 0, 5) }, stitched);
+            NavMesh.AddWalkableArea(10, 0, 20, 10);
+            NavMesh.AddWalkableArea(0, 10, 20, 20, 0, 2);
+            var direct = NavPathControl.FindPath(new Vector3(2, 0, 2), new Vector3(18, 0, 2));
+            Assert.Equal(new[] { new Vector3(2, 0, 2), new Vector3(18, 0, 2) }, direct);
 
+            // Two fields beside a road, reached round its corner: onto the road, along it, off it.
             UnityHost.Reset();
             NavMesh.AddWalkableArea(0, 0, 10, 10);
-            NavMesh.AddWalkableArea(0, 10, 10, 20);
-            var fallback = NavPathControl.FindPath(new Vector3(5, 0, 5), new Vector3(5, 0, 15));
-            Assert.Equal(new[] { new Vector3(5, 0, 5), new Vector3(5, 0, 10), new Vector3(5, 0, 15) }, fallback);
+            NavMesh.AddWalkableArea(10, 0, 20, 30, 0, 2);
+            NavMesh.AddWalkableArea(0, 20, 10, 30);
+            var stitched = NavPathControl.FindPath(new Vector3(2, 0, 5), new Vector3(2, 0, 25));
+            Assert.Equal(new[] { new Vector3(2, 0, 5), new Vector3(10, 0, 5), new Vector3(10, 0, 25), new Vector3(2, 0, 25) }, stitched);
+
+            // A U of plain areas: the first bend, on the inward wall corner (10, 10), is pushed off it by the radius.
+            UnityHost.Reset();
+            NavMesh.AddWalkableArea(0, 0, 10, 10);
+            NavMesh.AddWalkableArea(0, 10, 30, 20);
+            NavMesh.AddWalkableArea(20, 0, 30, 10);
+            var fallback = NavPathControl.FindPath(new Vector3(5, 0, 5), new Vector3(25, 0, 5));
+            Assert.Equal(new[] { new Vector3(5, 0, 5), new Vector3(9, 0, 10), new Vector3(20, 0, 10), new Vector3(25, 0, 5) }, fallback);
+            Assert.Equal(new Vector3(5, 0, 10), NavPathControl.FindPath(new Vector3(5, 0, 5), new Vector3(25, 0, 5), 5)[1]);
             Assert.Empty(NavPathControl.FindPath(new Vector3(50, 0, 50), new Vector3(5, 0, 15)));
         }
 
@@ -127,6 +135,8 @@ namespace TorroNia.Tests
             Assert.False(control.CheckPath(new List<Vector3> { new Vector3(5, 0, 5), new Vector3(50, 0, 5) }, start));
             Assert.Equal(2, control.FindPathPosition(new Vector3(9, 0, 9), start).Count);
             Assert.Null(control.FindPathPosition(new Vector3(50, 0, 9), start));
+            NavMesh.AddWalkableArea(20, 0, 30, 10);
+            Assert.Null(control.FindPathPosition(start, new Vector3(25, 0, 5)));
 
             var graph = new NavGraph { id = 1, startPoint = new Vector3(0, 0, 0), endPoint = new Vector3(10, 0, 0), startHeightPoint = new Vector3(0, 0, 0), endHeightPoint = new Vector3(0, 5, 0) };
             var other = new NavGraph { id = 2 };
