@@ -210,12 +210,14 @@ namespace TorroNia.Tests
         public void A6_ShakeSpeedAndPrefabBinder()
         {
             var cam = new GameObject("cam").AddComponent<GameSpeedMB>();
-            cam.transform.localPosition = new Vector3(0, 0, -10);
+            var home = new Vector3(0, 0, -10);
+            cam.transform.localPosition = home;
             cam.StartCoroutine(UnityTool.ShakeCamera(cam.transform));
-            UnityHost.Step(5);
-            Assert.NotEqual(new Vector3(0, 0, -10), cam.transform.localPosition);
+            var offsets = Enumerable.Range(0, 10).Select(_ => { UnityHost.Step(); return Vector3.Distance(home, cam.transform.localPosition); }).ToList();
+            Assert.All(offsets, d => Assert.InRange(d, 0.001f, 0.1f));
+            Assert.All(offsets.Zip(offsets.Skip(1)), pair => Assert.True(pair.Second < pair.First));
             UnityHost.Step(20);
-            Assert.Equal(new Vector3(0, 0, -10), cam.transform.localPosition);
+            Assert.Equal(home, cam.transform.localPosition);
 
             cam.speed = 2;
             cam.ApplySpeed();

@@ -45,14 +45,18 @@ namespace TorroNia.Tests
             EventMa.Register(GameInitArgs.EventId, () => order.Add("game"));
             EventMa.Register(TorroNiaInitArgs.EventId, () => order.Add("torronia:" + (GameFrameWorkMa.I.effect.GetComponent<EffectMa>() != null)));
             ReadyMa extra = null;
-            var frame = StartFramework(root => extra = root.AddComponent<ReadyMa>());
+            var frame = StartFramework(root =>
+            {
+                extra = root.AddComponent<ReadyMa>();
+                root.GetComponent<GameConfig>().loadType = TorroNia.PD.ELoadType.TestAB;
+            });
 
             Assert.Equal(new[] { "effect", "entity", "main" }, new[] { frame.effect.name, frame.entity.name, frame.main.name });
             Assert.Same(frame.transform, frame.effect.parent);
             Assert.Equal(1, extra.initCount);
             Assert.Contains(frame.maList, m => m is GameConfig);
             Assert.Equal(new[] { "game", "torronia:True" }, order);
-            Assert.Equal(TorroNia.PD.ELoadType.Resource, ResourcesMa.loadType);
+            Assert.Equal(TorroNia.PD.ELoadType.TestAB, ResourcesMa.loadType);
             Assert.NotNull(frame.effect.GetComponent<EffectMa>());
             Assert.NotNull(frame.main.GetComponent<GameSpeedMB>());
         }

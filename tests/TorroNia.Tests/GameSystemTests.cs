@@ -47,7 +47,6 @@ namespace TorroNia.Tests
             UnityHost.Step();
             Assert.True(firstLevel == null);
             Assert.True(LevelMaMono.I.IsInit);
-            EventMa.Notify(EndLoadEndSceneArgs.EventId);
             Assert.DoesNotContain(logs, l => l.type != LogType.Log);
             var spawned = LevelMaMono.I.InstanceObj(new GameObject("enemy"));
             Assert.Same(frame.entity, spawned.transform.parent);

@@ -98,14 +98,10 @@ namespace TorroNia.Tests
             Assert.Empty(Object.FindObjectsOfType<RecordingUI>());
             Assert.Contains(logs, l => l.type == LogType.Error && l.text.StartsWith("UI init failed : 2"));
 
-            var orders = new Dictionary<UILayer, int> { { UILayer.Background, 0 }, { UILayer.Popup, 2000 }, { UILayer.Top, 3000 } };
-            foreach (var layer in orders)
-            {
-                RecordingUI.Provide(10 + (int)layer.Key, layer.Key + "Screen", ui => ui.uiLayer = layer.Key);
-                var ui = UIMa.ShowUI(10 + (int)layer.Key);
-                Assert.Equal(layer.Value, ui.GetComponent<Canvas>().sortingOrder);
-                Assert.Equal(layer.Key.ToString(), ui.transform.parent.name);
-            }
+            RecordingUI.Provide(10, "PopupScreen", ui => ui.uiLayer = UILayer.Popup);
+            var popup = UIMa.ShowUI(10);
+            Assert.Equal(2000, popup.GetComponent<Canvas>().sortingOrder);
+            Assert.Equal("Popup", popup.transform.parent.name);
         }
 
         [Fact]

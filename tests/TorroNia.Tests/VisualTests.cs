@@ -156,9 +156,13 @@ namespace TorroNia.Tests
                 a.mSpriteAry = frames; a.mTimer = 0.1f;
             }).GetComponent<SpriteRenderer>();
             var seen = new List<string>();
-            UnityHost.Step(10);
-            for (int i = 0; i < 30; i++) { UnityHost.Step(7); seen.Add(sprite.sprite.name); }
-            Assert.Equal(new[] { "0", "1", "2" }, seen.Distinct().OrderBy(n => n));
+            Assert.True(UnityHost.RunUntil(() =>
+            {
+                string shown = sprite.sprite?.name;
+                if (shown != null && (seen.Count == 0 || seen[^1] != shown)) seen.Add(shown);
+                return seen.Count == 4;
+            }, 100));
+            Assert.Equal(new[] { "1", "2", "0", "1" }, seen);
 
             var flash = UnityHost.BuildScene("flash", root =>
             {
