@@ -262,17 +262,26 @@ namespace TorroNia
                 HeadLenCallBack, null);
         }
 
-        void HeadLenCallBack(IAsyncResult result)
+        /// <summary>
+        /// Adds what the read brought to m_BufferInfo. A read of nothing means the server closed the
+        /// connection: a drop, which the next Update reports, and false.
+        /// </summary>
+        bool EndReceive(IAsyncResult result)
         {
-            if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
             int nRead = m_NetStream.EndRead(result);
             if (nRead == 0)
             {
-                // The server closed the connection: a drop, which the next Update reports.
                 m_eCurNetState = eNetState.NS_ConnectDropped;
-                return;
+                return false;
             }
             m_BufferInfo.nReadSize += nRead;
+            return true;
+        }
+
+        void HeadLenCallBack(IAsyncResult result)
+        {
+            if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
+            if (!EndReceive(result)) return;
             // Reads may return short, so keep reading until the whole field has arrived.
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
             {
@@ -311,14 +320,7 @@ namespace TorroNia
         {
             // Runs on a socket callback thread, so OnReceived handlers do too.
             if (m_NetStream == null) return; // closed by CloseConnect while the read was pending
-            int nRead = m_NetStream.EndRead(result);
-            if (nRead == 0)
-            {
-                // The server closed the connection: a drop, which the next Update reports.
-                m_eCurNetState = eNetState.NS_ConnectDropped;
-                return;
-            }
-            m_BufferInfo.nReadSize += nRead;
+            if (!EndReceive(result)) return;
             if (m_BufferInfo.nReadSize < m_BufferInfo.nBufferSize)
             {
                 m_NetStream.BeginRead(m_byReceiveBuf, m_BufferInfo.nReadSize, m_BufferInfo.nBufferSize - m_BufferInfo.nReadSize,

@@ -117,7 +117,7 @@ namespace UnityEngine
         static bool SerializedType(Type t) =>
             t.IsArray ? SerializedType(t.GetElementType())
             : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? SerializedType(t.GetGenericArguments()[0])
-            : t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly
+            : t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == typeof(Object).Assembly || typeof(Object).IsAssignableFrom(t)
               || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
         internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
