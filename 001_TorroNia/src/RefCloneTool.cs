@@ -54,7 +54,7 @@ namespace TorroNia
 
 
                 //这里存在复杂字段(类)的情况
-                if (targetFieldInfo.FieldType.IsClass && targetFieldInfo.FieldType.Name != "String" && targetFieldInfo.FieldType.FullName != "System.String"
+                if (targetFieldInfo.FieldType.IsClass && !targetFieldInfo.FieldType.IsArray && targetFieldInfo.FieldType.Name != "String" && targetFieldInfo.FieldType.FullName != "System.String"
                     && fieldinfo[i].GetValue(sourceObj) != null)
                 {
                     if (targetFieldInfo.GetValue(targetObj) == null)
@@ -71,8 +71,10 @@ namespace TorroNia
                 }
                 else
                 {
-                    // Value-type, string and null fields are assigned as is.
+                    // Value-type, string and null fields are assigned as is; an array is assigned as a copy
+                    // (Array.Clone), so a list's or dictionary's own inner arrays are copied the same way.
                     targetFieldInfoValue = fieldinfo[i].GetValue(sourceObj);//获取源对象里面对应的值
+                    if (targetFieldInfoValue is Array array) targetFieldInfoValue = array.Clone();
                     targetFieldInfo.SetValue(targetObj, targetFieldInfoValue);//将源对象里面对应的值，设置到克隆体身上
                 }
             }

@@ -15,6 +15,7 @@ namespace TorroNia.Tests
     [Serializable]
     public class Inner { public int hp; }
     public class Outer { public int level; public string title; public Inner inner; public string Tag { get; set; } }
+    public class Pack { public List<string> items = new List<string>(); public int[] slots; public Dictionary<string, int> counts = new Dictionary<string, int>(); }
     public class BaseHolder { private int secret = 3; private static int count = 1; }
     public class Holder : BaseHolder { private string code = "a"; }
     public class TxtData { public int Version; public string AssetPath; public float Rate; }
@@ -172,6 +173,13 @@ namespace TorroNia.Tests
 
             src.Tag = "tag";
             Assert.Equal("tag", RefCloneTool.CloneClass<Outer>(src).Tag);
+
+            var pack = new Pack { items = { "sword", "shield" }, slots = new[] { 4, 5 }, counts = { ["gem"] = 3 } };
+            var packCopy = RefCloneTool.CloneClass<Pack>(pack);
+            pack.items[0] = "axe"; pack.items.Add("bow"); pack.slots[0] = 9; pack.counts["gem"] = 7; pack.counts["ore"] = 1;
+            Assert.Equal(new[] { "sword", "shield" }, packCopy.items);
+            Assert.Equal(new[] { 4, 5 }, packCopy.slots);
+            Assert.Equal(new Dictionary<string, int> { ["gem"] = 3 }, packCopy.counts);
 
             var h = new Holder();
             Assert.Equal("a", h.RefGetFieldVal("code"));
