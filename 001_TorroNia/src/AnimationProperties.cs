@@ -140,6 +140,7 @@ namespace TorroNia
             // Stops any earlier end watcher so only one runs. This also stops every other
             // coroutine on this component.
             StopAllCoroutines();
+            timeCount = 0;
             StartCoroutine(SyncAnimationEnd(time));
         }
 

@@ -277,6 +277,8 @@ namespace TorroNia
             }
             else
             {
+                // Marked as waiting, so no other request takes the source before it plays.
+                source.isDelay = true;
                 CoroutineTool.I.StartCoroutine(OnDelayPlay(delay, source));
             }
         }
@@ -314,6 +316,11 @@ namespace TorroNia
 
         public static void Play(AudioClip ac, bool isLoop = false, float delay = 0.0f)
         {
+            // With sound switched off, returns before a source is taken, as PlayAudio does.
+            if (!IsAudio)
+            {
+                return;
+            }
             AudioData audio = GetAudioComponent();
             // The clip's own name is used as fileName for the config and type lookup.
             Play(ac.name, audio, ac, isLoop, delay);
@@ -322,6 +329,7 @@ namespace TorroNia
         private static IEnumerator OnDelayPlay(float time, AudioData data)
         {
             yield return new WaitForSeconds(time);
+            data.isDelay = false;
             // Unity's == null is also true for a destroyed AudioSource, so sources removed by a
             // later Init are skipped.
             if (null != data.AS)
@@ -374,13 +382,14 @@ namespace TorroNia
         }
 
         /// <summary>
-        /// Returns the first idle source, or grows the pool when every source is playing.
+        /// Returns the first idle source (neither playing nor waiting out a delay), or grows the
+        /// pool when every source is busy.
         /// </summary>
         private static AudioData GetAudioComponent()
         {
             for (int i = 0; i < mAudioDataList.Count; i++)
             {
-                if (!mAudioDataList[i].AS.isPlaying)
+                if (!mAudioDataList[i].AS.isPlaying && !mAudioDataList[i].isDelay)
                 {
                     return mAudioDataList[i];
                 }
@@ -463,6 +472,8 @@ namespace TorroNia
     {
         public AudioSource AS { get; set; }
         public EAudioType audioType;
+        /// <summary>True while the source waits out a delay before it plays.</summary>
+        public bool isDelay;
 
     }
 

@@ -217,7 +217,8 @@ namespace TorroNia
             NetTool.Log("Close connection from " + m_ServerIpAdd + ":" + m_nServerPort);
 
             m_NetStream = null;
-            m_TcpClient.Close();
+            // A connection that failed, or was closed before, has no client left.
+            m_TcpClient?.Close();
             m_TcpClient = null;
         }
 
@@ -227,6 +228,7 @@ namespace TorroNia
         void ConnectCallback(IAsyncResult result)
         {
             if (!result.IsCompleted) return;
+            if (m_TcpClient == null) return; // closed by CloseConnect while the connect was pending
 
             try
             {

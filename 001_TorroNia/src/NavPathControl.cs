@@ -158,13 +158,15 @@ namespace TorroNia
                 int lastTargetIndex = 0;
                 if (NavMesh.CalculatePath(targetHit.position, endPos, NavMesh.AllAreas, _calPath))
                 {
+                    // corners hands out a new copy on each read, so the pushed corners are kept in one.
+                    Vector3[] corners = _calPath.corners;
 
 
-                    if (_calPath.corners.Length > 1)
+                    if (corners.Length > 1)
                     {
-                        for (int i = 1; i < _calPath.corners.Length; i++)
+                        for (int i = 1; i < corners.Length; i++)
                         {
-                            if (NavMesh.SamplePosition(_calPath.corners[i], out NavMeshHit sampleHit, 0.5f, _areMask))
+                            if (NavMesh.SamplePosition(corners[i], out NavMeshHit sampleHit, 0.5f, _areMask))
                             {
                                 lastTargetIndex = i;
                             }
@@ -176,11 +178,11 @@ namespace TorroNia
                         // Inner corners, except the first and the last two, are pushed out from
                         // any edge closer than radius. For example, an edge 0.3 away with radius 1
                         // moves the corner to 1 unit from it.
-                        for (int i = 1; i < _calPath.corners.Length - 2; i++)
+                        for (int i = 1; i < corners.Length - 2; i++)
                         {
-                            if (NavMesh.FindClosestEdge(_calPath.corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
+                            if (NavMesh.FindClosestEdge(corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
                             {
-                                _calPath.corners[i] = sampleHit.position + (sampleHit.normal * radius);
+                                corners[i] = sampleHit.position + (sampleHit.normal * radius);
                             }
                         }
                     }
@@ -189,9 +191,9 @@ namespace TorroNia
 
                     // Only the corners after the last one that lies on the restricted mesh are
                     // kept.
-                    for (int i = lastTargetIndex + 1; i < _calPath.corners.Length; i++)
+                    for (int i = lastTargetIndex + 1; i < corners.Length; i++)
                     {
-                        findPathToEnd.Add(_calPath.corners[i]);
+                        findPathToEnd.Add(corners[i]);
                     }
                 }
 
@@ -199,16 +201,18 @@ namespace TorroNia
                 // on-mesh run, and only the corners before it are kept.
                 if (NavMesh.CalculatePath(startPos, startHit.position, NavMesh.AllAreas, _calPath))
                 {
-                    int lastIndex = _calPath.corners.Length - 1;
+                    // corners hands out a new copy on each read, so the pushed corners are kept in one.
+                    Vector3[] corners = _calPath.corners;
+                    int lastIndex = corners.Length - 1;
 
 
 
-                    if (_calPath.corners.Length > 1)
+                    if (corners.Length > 1)
                     {
 
-                        for (int i = _calPath.corners.Length - 1; i >= 1; i--)
+                        for (int i = corners.Length - 1; i >= 1; i--)
                         {
-                            if (NavMesh.SamplePosition(_calPath.corners[i], out NavMeshHit sampleHit, 0.5f, _areMask))
+                            if (NavMesh.SamplePosition(corners[i], out NavMeshHit sampleHit, 0.5f, _areMask))
                             {
                                 lastIndex = i;
                             }
@@ -218,18 +222,18 @@ namespace TorroNia
                             }
                         }
 
-                        for (int i = 1; i < _calPath.corners.Length - 2; i++)
+                        for (int i = 1; i < corners.Length - 2; i++)
                         {
-                            if (NavMesh.FindClosestEdge(_calPath.corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
+                            if (NavMesh.FindClosestEdge(corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
                             {
-                                _calPath.corners[i] = sampleHit.position + (sampleHit.normal * radius);
+                                corners[i] = sampleHit.position + (sampleHit.normal * radius);
                             }
                         }
                     }
 
                     for (int i = 0; i < lastIndex; i++)
                     {
-                        findPathFromStart.Add(_calPath.corners[i]);
+                        findPathFromStart.Add(corners[i]);
                     }
                 }
 
@@ -294,16 +298,19 @@ namespace TorroNia
 
                 if (NavMesh.CalculatePath(startPos, endPos, NavMesh.AllAreas, _calPath))
                 {
-                    if (_calPath.corners.Length > 1)
+                    // corners hands out a new copy on each read, so the pushed corners are kept in one.
+                    Vector3[] corners = _calPath.corners;
+                    if (corners.Length > 1)
                     {
-                        for (int i = 1; i < _calPath.corners.Length - 2; i++)
+                        for (int i = 1; i < corners.Length - 2; i++)
                         {
-                            if (NavMesh.FindClosestEdge(_calPath.corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
+                            if (NavMesh.FindClosestEdge(corners[i], out NavMeshHit sampleHit, NavMesh.AllAreas) && sampleHit.distance < radius)
                             {
-                                _calPath.corners[i] = sampleHit.position + (sampleHit.normal * radius);
+                                corners[i] = sampleHit.position + (sampleHit.normal * radius);
                             }
                         }
                     }
+                    return corners;
                 }
 
 

@@ -71,12 +71,18 @@ namespace TorroNia
         }
 
         /// <summary>
+        /// One generator for every draw: generators made in quick succession may share a time seed
+        /// and repeat the same value.
+        /// </summary>
+        static System.Random mFanRandom = new System.Random();
+
+        /// <summary>
         /// This draws from 1..id-1 and redraws recursively while the value is already in index, so
         /// it needs more than index.Length distinct values available.
         /// </summary>
         public static int Fan(int id, int[] index)
         {
-            int cnt = new System.Random().Next(1, id);
+            int cnt = mFanRandom.Next(1, id);
             for (int i = 0; i < index.Length; i++)
             {
                 if (cnt == index[i])

@@ -82,7 +82,9 @@ namespace UnityEngine.AI
 
     public class NavMeshPath
     {
-        public Vector3[] corners { get; internal set; } = new Vector3[0];
+        Vector3[] mCorners = new Vector3[0];
+        /// <summary>A new copy on each read, as Unity hands it out.</summary>
+        public Vector3[] corners { get => (Vector3[])mCorners.Clone(); internal set => mCorners = value; }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
         public void ClearCorners() => corners = new Vector3[0];
     }

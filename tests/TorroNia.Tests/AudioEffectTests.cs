@@ -37,8 +37,15 @@ namespace TorroNia.Tests
             AudioMa.StopAudio("SFX_hit");
             Assert.Empty(Playing());
 
+            AudioMa.PlayAudio("Music/SFX_hit", false, 0.5f);
+            AudioMa.PlayAudio("Music/Theme_a");
+            UnityHost.Step(31);
+            Assert.Equal(new[] { "SFX_hit", "Theme_a" }, Playing().OrderBy(n => n));
+            AudioMa.StopAudio(EAudioType.All);
+
             AudioMa.IsAudio = false;
             AudioMa.PlayAudio("Music/SFX_hit");
+            AudioMa.Play(hit);
             Assert.Empty(Playing());
         }
 
@@ -196,9 +203,11 @@ namespace TorroNia.Tests
             props._callback = n => end.Add((n, Time.time));
             float start = Time.time;
             props.SetEventAnimationKey(run, 0.2f);
+            UnityHost.Step(6);
+            props.SetEventAnimationKey(run, 0.2f);
             UnityHost.Step(120);
             Assert.Equal("run01", once.Single().Item1);
-            Assert.Equal(0.2f, once[0].Item2 - start, 1);
+            Assert.Equal(0.3f, once[0].Item2 - start, 1);
             Assert.Equal("run01", end.Single().Item1);
             Assert.Equal(1.5f, end[0].Item2 - start, 1);
 

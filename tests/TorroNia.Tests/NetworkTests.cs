@@ -96,6 +96,8 @@ namespace TorroNia.Tests
             net.StartNetWork("127.0.0.1", port);
             Assert.True(Pump(net, () => net.events.Contains("failed")));
             Assert.False(net.IsWorking);
+            net.SendRPC(1);
+            Assert.True(Pump(net, () => net.events.Contains("dropped")));
             net.StopNetWork();
 
             var server = new TcpListener(IPAddress.Loopback, 0);
