@@ -44,7 +44,15 @@ namespace TorroNia
 
         void OnEnable()
         {
+            // Subscribed once, also after a disable that kept the subscription.
+            DisposeEvent -= OnDispose;
             DisposeEvent += OnDispose;
+        }
+
+        void OnDestroy()
+        {
+            Dispose();
+            DisposeEvent -= OnDispose;
         }
 
         void OnDisable()

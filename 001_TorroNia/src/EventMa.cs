@@ -202,7 +202,7 @@ namespace TorroNia
     /// <summary>
     /// 清空所有回调
     /// </summary>
-    public void Clear()
+    public static void Clear()
     {
       eventMap.Clear();
     }

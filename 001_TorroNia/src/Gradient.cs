@@ -40,7 +40,7 @@ namespace TorroNia
             leftX = vertexList[0].position.x;
             rightX = vertexList[vertexList.Count - 1].position.x;
 
-            for (int i = 1; i < count; i++)
+            for (int i = 0; i < count; i++)
             {
                 float x = vertexList[i].position.x;
 
@@ -48,7 +48,7 @@ namespace TorroNia
                 {
                     rightX = x;
                 }
-                else if (x < leftX)
+                if (x < leftX)
                 {
                     leftX = x;
                 }

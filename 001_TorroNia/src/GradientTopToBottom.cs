@@ -16,6 +16,10 @@ namespace TorroNia
 
         public override void ModifyMesh(VertexHelper vh)
         {
+            if (!IsActive())
+            {
+                return;
+            }
             List<UIVertex> vertexList = new List<UIVertex>();
             // Works on the triangle stream, where vertices are repeated per triangle, then
             // rebuilds the mesh from it.

@@ -99,11 +99,11 @@ namespace TorroNia
             Gizmos.color = Color.red;
             Debug.DrawLine(origin, brigin);
 
-            if (!isSphereCast)
+            if (isSphereCast)
                 Gizmos.DrawWireSphere(brigin, sphereRadius);
 
-            if (!isSphereCast)
-                Gizmos.DrawWireSphere(brigin, sphereRadius);
+            if (isBoxCast)
+                Gizmos.DrawWireCube(brigin, halfExtens * 2);
         }
     }
 }

@@ -187,7 +187,8 @@ namespace TorroNia
         }
         public static GameObject SpawnObj(string name)
         {
-            return SpawnObj<Transform>(name).gameObject;
+            // Null for an unknown name, as SpawnObj<T> gives.
+            return SpawnObj<Transform>(name)?.gameObject;
         }
         public static T SpawnObj<T>(string name) where T : Component
         {

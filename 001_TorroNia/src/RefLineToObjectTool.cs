@@ -16,11 +16,12 @@ namespace TorroNia
             T t = new T();
             Type type = typeof(T);
             FieldInfo[] infos = type.GetFields(BindingFlags.Public | BindingFlags.Instance); //获取所有的public 属性
-            string[] arryText = text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string[] arryText = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
 
             foreach (var line in arryText)
             {
-                string[] item = line.Split(new char[] { fuhao });
+                // Split at the first separator only, so a value may hold the separator itself.
+                string[] item = line.Split(new char[] { fuhao }, 2);
 
                 for (int i = 0; i < infos.Length; i++)
                 {
@@ -39,7 +40,7 @@ namespace TorroNia
                         }
                         if (tType == "Int32" || tType == "Int" || tType == "Int16")
                         {
-                            infos[i].SetValue(t, Convert.ToInt32(tValue));
+                            infos[i].SetValue(t, Convert.ChangeType(tValue, temp.FieldType));
                         }
                         if (tType == "Double")
                         {
@@ -68,7 +69,7 @@ namespace TorroNia
             foreach (var item in infos)
             {
 
-                string value = item.GetValue(t).ToString();
+                string value = item.GetValue(t)?.ToString();
                 string key = item.Name;
                 content.Append($"{key}{fuhao}{value}\r\n");
             }
@@ -76,7 +77,7 @@ namespace TorroNia
             if (File.Exists(path))
             {
                 //写入文本
-                File.WriteAllText(path, str, Encoding.Unicode);
+                File.WriteAllText(path, str);
             }
             else
             {

@@ -71,6 +71,8 @@ namespace TorroNia
             {
                 stype = item.FieldType.GenericTypeArguments[0].Name;
             }
+            // A database null takes the DBNull branch whatever the field's type, as ExcelHelper does.
+            if (objVal is DBNull) stype = "DBNull";
             if (stype == "Int32")
             {
                 item.SetValue(t, Convert.ToInt32(objVal));

@@ -14,11 +14,11 @@ namespace TorroNia
 
         static RegexTool()
         {
-            dic.Add(ERegexVerify.IP, @"\d+\.\d+\.\d+\.\d+");
-            dic.Add(ERegexVerify.QQ, @"[1-9][0-9]{4,}");
-            dic.Add(ERegexVerify.ChinaPostalCode, @"[1-9]\d{5}(?!\d)");
+            dic.Add(ERegexVerify.IP, @"^\d+\.\d+\.\d+\.\d+$");
+            dic.Add(ERegexVerify.QQ, @"^[1-9][0-9]{4,}$");
+            dic.Add(ERegexVerify.ChinaPostalCode, @"^[1-9]\d{5}$");
             dic.Add(ERegexVerify.Iphone, @"^(13[0-9]|14[5|7]|15[0|1|2|3|5|6|7|8|9]|18[0|1|2|3|5|6|7|8|9])\d{8}$");
-            dic.Add(ERegexVerify.InternetURL, @"[a-zA-z]+://[^\s]*");
+            dic.Add(ERegexVerify.InternetURL, @"^[a-zA-z]+://[^\s]*$");
             dic.Add(ERegexVerify.Email, @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
             dic.Add(ERegexVerify.ChinaIdentity, @"^(\d{15}|\d{18})$");
             dic.Add(ERegexVerify.Number, @"^[0-9]*$");
@@ -46,7 +46,7 @@ namespace TorroNia
         /// </summary>
         public static bool IsNumeric(string value)
         {
-            return Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            return Regex.IsMatch(value, @"^[+-]?(?=[.]?\d)\d*[.]?\d*$");
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace TorroNia
         PLResourceRequest prq = new PLResourceRequest();
         rq.completed += x => { };
         prq.request = rq;
-        prq.onComplete = o => { loadComplete((T)o); };
+        prq.onComplete = o => { loadComplete?.Invoke((T)o); };
         CoroutineTool.I.AddPLResourceRequest(prq);
       }
       else
@@ -175,25 +175,35 @@ namespace TorroNia
       foreach (var path in info.pathList)
       {
         UnityEngine.Object o = allObjectDic[path];
-        GameObject.DestroyImmediate(o);
-        Resources.UnloadAsset(o);
+        // UnloadAsset refuses a GameObject, and a loaded asset is destroyed only with
+        // allowDestroyingAssets, after it is unloaded.
+        if (!(o is GameObject)) Resources.UnloadAsset(o);
+        GameObject.DestroyImmediate(o, true);
         allObjectDic.Remove(path);
       }
       memoryABNameDic.Remove(abName);
+      // The bundle that LoadAB kept is unloaded too, so it can be loaded again.
+      if (abDic.ContainsKey(abName))
+      {
+        abDic[abName].Unload(false);
+        abDic.Remove(abName);
+      }
     }
 
 
 
     public static AssetBundle LoadAB(string abName)
     {
+      // A bundle still loaded is handed back and kept in abDic until DeleteMemoryAB unloads it.
+      if (abDic.ContainsKey(abName) && memoryABNameDic.ContainsKey(abName)) return abDic[abName];
       string path = GetPath(abName);
       if (path == null) return null;
       AssetBundle ab = AssetBundle.LoadFromFile(path);
+      if (ab != null) abDic[abName] = ab;
       ABInfo info = new ABInfo();
 
       info.name = abName;
 
-      // Dictionary.Add throws when the same name is loaded again before DeleteMemoryAB removes it.
       memoryABNameDic.Add(abName, info);
       return ab;
     }

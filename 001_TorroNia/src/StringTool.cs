@@ -143,7 +143,7 @@ namespace TorroNia
         /// </summary> 
         public static bool IsNumeric(string value)
         {
-            return Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            return Regex.IsMatch(value, @"^[+-]?(?=[.]?\d)\d*[.]?\d*$");
         }
 
         public static string[] SplitSpacing(string line)
@@ -161,7 +161,8 @@ namespace TorroNia
             for (int i = 0; i < lines.Length; i++)
             {
                 var item = lines[i];
-                if (item.StartsWith(left))
+                // The key must be followed by the separator, so "key" does not match "keys=1".
+                if (item.StartsWith(left.TrimEnd(fuhao) + fuhao))
                 {
                     return item.Split(new char[] { fuhao })[1];
                 }

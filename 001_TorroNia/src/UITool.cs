@@ -96,7 +96,7 @@ namespace TorroNia
             ui.transform.SetParent(parent.transform);
             ui.transform.localScale = Vector3.one;
             ui.transform.rotation = Quaternion.identity;
-            ui.transform.position = Vector3.zero;
+            ui.transform.localPosition = Vector3.zero;
             
         }
         /// <summary>

@@ -46,6 +46,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         readonly Dictionary<string, byte[]> mEntries = new Dictionary<string, byte[]>();
+        /// <summary>Names of the bundles loaded and not unloaded: Unity refuses to load one of them again.</summary>
+        internal static readonly HashSet<string> sLoadedNames = new HashSet<string>();
 
         internal static AssetBundle FromBytes(byte[] data, string name)
         {
@@ -70,7 +72,11 @@ namespace UnityEngine
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return FromBytes(File.ReadAllBytes(path), Path.GetFileName(path));
+            string name = Path.GetFileName(path);
+            if (sLoadedNames.Contains(name)) { Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded."); return null; }
+            AssetBundle ab = FromBytes(File.ReadAllBytes(path), name);
+            if (ab != null) sLoadedNames.Add(name);
+            return ab;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(() => LoadFromFile(path));
@@ -92,6 +98,7 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects)
         {
             mDestroyed = true;
+            sLoadedNames.Remove(name);
         }
     }
 

@@ -264,6 +264,7 @@ namespace UnityEngine
     {
         public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     public static class Caching

@@ -55,7 +55,7 @@ namespace UnityEngine
             if (t > 0f) World.DelayedDestroy(obj, Time.time + t);
             else World.PendingDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => World.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

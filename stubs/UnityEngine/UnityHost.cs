@@ -39,6 +39,7 @@ namespace UnityEngine
             World.Reset();
             Time.Reset();
             Resources.Reset();
+            AssetBundle.sLoadedNames.Clear();
             PlayerPrefs.Reset();
             Input.Reset();
             sScenes.Clear();

@@ -36,7 +36,7 @@ namespace TorroNia.Tests
             TestABConfig();
             var hello = (TextAsset)ResourcesMa.LoadAB("ui", "hello");
             Assert.Equal("text of hello", hello.text);
-            Assert.Throws<System.ArgumentException>(() => ResourcesMa.LoadAB("ui"));
+            Assert.Equal("text of bye", ((TextAsset)ResourcesMa.LoadAB("ui", "bye")).text);
             Assert.Same(hello, ResourcesMa.Load<TextAsset>("hello"));
 
             ResourcesMa.globalPathABDic["Data/spark.txt"] = "fx";
@@ -105,7 +105,7 @@ namespace TorroNia.Tests
 
             string persistent = Application.persistentDataPath + "/";
             foreach (var f in new[] { "server.txt", "mapAsset.txt", "fx", "new" }) File.Delete(persistent + f);
-            DownMaMono.SaveMapFile(new Dictionary<string, string> { { "ui", "aaa" }, { "fx", "bbb" } });
+            File.WriteAllText(persistent + "mapAsset.txt", "ui:aaa\nfx:bbb\n");
             bool checkedLocal = false;
             DownMaMono.OnCheckLocalVersion += () => checkedLocal = true;
             version.StartCoroutine(DownMaMono.CheckVersion());

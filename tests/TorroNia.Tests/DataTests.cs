@@ -18,7 +18,7 @@ namespace TorroNia.Tests
     public class Pack { public List<string> items = new List<string>(); public int[] slots; public Dictionary<string, int> counts = new Dictionary<string, int>(); }
     public class BaseHolder { private int secret = 3; private static int count = 1; }
     public class Holder : BaseHolder { private string code = "a"; }
-    public class TxtData { public int Version; public string AssetPath; public float Rate; }
+    public class TxtData { public int Version; public string AssetPath; public float Rate; public short Level; public string Note; }
     [Serializable]
     public class JsonData { public int shown = 1; [NonSerialized] public int hidden = 2; [SerializeField] private string kept = "k"; public Vector3 pos; public List<int> list = new List<int>(); }
 
@@ -81,11 +81,16 @@ namespace TorroNia.Tests
         public void D3_KeyValueText_RoundTrips()
         {
             string path = Path.Combine(Path.GetTempPath(), "kv_" + Guid.NewGuid().ToString("N"), "v.txt");
-            RefLineToObjectTool.WriteAnalyzeTxt(path, new TxtData { Version = 7, AssetPath = "ab/x", Rate = 0.5f });
-            var back = RefLineToObjectTool.AnalyzeTxt<TxtData>(File.ReadAllText(path));
-            Assert.Equal(7, back.Version);
-            Assert.Equal("ab/x", back.AssetPath);
-            Assert.Equal(0.5f, back.Rate);
+            RefLineToObjectTool.WriteAnalyzeTxt(path, new TxtData { Version = 7, AssetPath = "ab/x:1", Rate = 0.5f, Level = 2 });
+            string text = File.ReadAllText(path);
+            foreach (var back in new[] { text, text.Replace("\r\n", "\n") }.Select(t => RefLineToObjectTool.AnalyzeTxt<TxtData>(t)))
+            {
+                Assert.Equal(7, back.Version);
+                Assert.Equal("ab/x:1", back.AssetPath);
+                Assert.Equal(0.5f, back.Rate);
+                Assert.Equal(2, back.Level);
+                Assert.Equal("", back.Note);
+            }
         }
 
         [Fact]
@@ -116,10 +121,12 @@ namespace TorroNia.Tests
         [Fact]
         public void D6_StringsAndChecks()
         {
-            Assert.Equal("value", StringTool.LineByKeyPair("key", new[] { "other=1", "key=value" }));
+            Assert.Equal("value", StringTool.LineByKeyPair("key", new[] { "keys=1", "key=value" }));
             Assert.Equal(string.Empty, StringTool.LineByKeyPair("none", new[] { "key=value" }));
             Assert.True(StringTool.IsNumeric("-1.5"));
             Assert.False(StringTool.IsNumeric("1a"));
+            Assert.DoesNotContain(new[] { "", "+", "." }, v => StringTool.IsNumeric(v) || RegexTool.IsNumeric(v));
+            Assert.True(RegexTool.IsNumeric(".5"));
             Assert.Equal("a/b/", StringTool.SubstringStart("a/b/c", "/"));
             Assert.Equal("九", StringTool.NumberToChinese(9));
             Assert.Equal("一十二", StringTool.NumberToChinese(12));
@@ -132,6 +139,8 @@ namespace TorroNia.Tests
             Assert.Equal("1.00 GB", StringTool.ConvertBytes(1024L * 1048576));
             Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.Email, "a.b@c.com"));
             Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.Email, "a@"));
+            Assert.True(RegexTool.IsVerify(RegexTool.ERegexVerify.IP, "1.2.3.4"));
+            Assert.False(RegexTool.IsVerify(RegexTool.ERegexVerify.IP, "ip 1.2.3.4 or so"));
             var ids = new[] { 15, 16, 17, 18 }.Select(n => new string('1', n)).Append("abc" + new string('1', 18));
             Assert.Equal(new[] { true, false, false, true, false }, ids.Select(id => RegexTool.IsVerify(RegexTool.ERegexVerify.ChinaIdentity, id)));
         }
@@ -195,6 +204,8 @@ namespace TorroNia.Tests
 
             Assert.Same(typeof(Outer), AssemblyTool.SearchType(typeof(Outer).FullName));
             Assert.True(RefTools.IsSubClass<BaseHolder>(typeof(Holder)));
+            RefTools.SetFieldValue(typeof(Inner).GetField("hp"), src.inner, DBNull.Value);
+            Assert.Equal(0, src.inner.hp);
         }
 
         [Fact]

@@ -214,7 +214,7 @@ namespace TorroNia.Tests
             holder.transform.position = new Vector3(5, 0, 0);
             var item = new GameObject("item");
             UITool.AddChild(holder, item);
-            Assert.Equal(Vector3.zero, item.transform.position);
+            Assert.Equal(new Vector3(5, 0, 0), item.transform.position);
 
             var panel = new GameObject("panel").AddComponent<RectTransform>();
             var size = panel.gameObject.AddComponent<CalRectTranformSize>();
@@ -340,6 +340,7 @@ namespace TorroNia.Tests
             UnityHost.Step();
             Assert.Null(auto.GetUIControl());
             Assert.Null(auto.currentUI);
+            auto.RunTemplateTest();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace TorroNia.Tests
         protected WorldTest()
         {
             UnityHost.Reset();
-            ((System.Collections.IDictionary)typeof(EventMa).GetField("eventMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            EventMa.Clear();
             Application.logMessageReceived += OnLog;
             ResourcesMa.loadType = TorroNia.PD.ELoadType.Resource;
             foreach (var type in new[] { typeof(UIMa), typeof(UIBasicsMa), typeof(UIPop), typeof(AudioMa), typeof(ResourcesMa), typeof(DownMaMono) })

@@ -72,6 +72,10 @@ namespace TorroNia
         public void RunTemplateTest()
         {
             AutoTestUIEntity control = GetUIControl();
+            if (control == null)
+            {
+                return;
+            }
             foreach (AutoTestInputJson autoTest in uiTestTemplate.inputList)
             {
                 /// 计算当前位置落在什么控件内
@@ -194,7 +198,7 @@ namespace TorroNia
 
             /// 可以支持类型，Toggle，InputField进行调整
             Debug.Log("界面: " + currentUI.name + " 执行: " + uiBase.gameObject.name);
-            operationTimer = Time.time + operationTimer;
+            operationTimer = Time.time + operationTime;
         }
 
         /// 只读方式操作 UIGroup

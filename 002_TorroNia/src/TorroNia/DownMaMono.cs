@@ -135,7 +135,7 @@ namespace TorroNia
             var sb = new StringBuilder();
             foreach (var item in map)
             {
-                // CRLF, the line break AnalyzeMapTxt splits on.
+                // CRLF; AnalyzeMapTxt also reads a bare LF.
                 sb.Append($"{item.Key}:{item.Value}\r\n");
             }
             string text = sb.ToString();
@@ -159,13 +159,13 @@ namespace TorroNia
         private static void AnalyzeMapTxt(string text, Dictionary<string, string> map)
         {
             if (string.IsNullOrEmpty(text)) return;
-            var lines = text.Split(new string[] {"\r\n"}, System.StringSplitOptions.None);
+            var lines = text.Split(new string[] {"\r\n", "\n"}, System.StringSplitOptions.None);
             foreach (var item in lines)
             {
                 var info = item.Split(':');
                 if(!string.IsNullOrEmpty(info[0]))
                 {
-                    map.Add(info[0], info[1]);
+                    map[info[0]] = info[1];
                 }
             }
         }

@@ -53,6 +53,10 @@ namespace TorroNia
         }
         private void Start()
         {
+            if (drawMat == null)
+            {
+                return;
+            }
             drawMat.hideFlags = HideFlags.HideAndDontSave;
             drawMat.shader.hideFlags = HideFlags.HideAndDontSave;
         }
