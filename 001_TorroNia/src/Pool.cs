@@ -38,7 +38,7 @@ namespace TorroNia
     }
     /// <summary>
     /// Pooled game objects wait inactive under one root that is kept across scene loads. Spawn
-    /// clones duplicate when the pool is empty, so duplicate must be set first.
+    /// clones duplicate when the pool is empty, or gives null when no duplicate is set.
     /// </summary>
     public class GameObjectPool<T> : Pool<T> where T : Component
     {
@@ -69,7 +69,7 @@ namespace TorroNia
                     ((IPoolObjectBase)t).PoolInitObject();
                 }
             }
-            else
+            else if (this.duplicate != null)
             {
                 t = GameObject.Instantiate(this.duplicate);
             }

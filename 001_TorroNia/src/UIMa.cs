@@ -214,7 +214,8 @@ namespace TorroNia
             {
                 Debug.LogError("没有UI_Base " + mUIInfoDic[type].path);
                 Object.Destroy(go);
-                Resources.UnloadAsset(prefab);
+                // UnloadAsset refuses a GameObject; the prefab is freed once nothing uses it.
+                Resources.UnloadUnusedAssets();
                 return null;
             }
 

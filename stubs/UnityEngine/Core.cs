@@ -96,6 +96,8 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Find(path, typeof(T));
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Find(path, typeof(Object)));
+        /// <summary>Nothing here tracks which assets are still referenced, so nothing is freed.</summary>
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var key in sLoaded.Where(p => p.Value == assetToUnload).Select(p => p.Key).ToList()) sLoaded.Remove(key);
