@@ -130,7 +130,7 @@ namespace TorroNia.Tests
             Assert.Equal("a/b/", StringTool.SubstringStart("a/b/c", "/"));
             Assert.Equal("九", StringTool.NumberToChinese(9));
             Assert.Equal("一十二", StringTool.NumberToChinese(12));
-            Assert.Equal(new[] { "二十", "一百零五", "一千零五" }, new[] { 20, 105, 1005 }.Select(StringTool.NumberToChinese));
+            Assert.Equal(new[] { "二十", "一百零五", "一千零五", "一十万", "一十万零五千", "一百万", "一百万零五千", "一百一十万" }, new[] { 20, 105, 1005, 100000, 105000, 1000000, 1005000, 1100000 }.Select(StringTool.NumberToChinese));
             Assert.Equal("9999", StringTool.FormatCopper(9999));
             Assert.Equal("1万", StringTool.FormatCopper("10000"));
             Assert.Equal("1023.00 B", StringTool.ConvertBytes(1023));
