@@ -84,7 +84,7 @@ namespace TorroNia
                 string rest = strNumber.Substring(1, strNumber.Length - 1);
                 int restNumber = int.Parse(rest);
                 // Six and seven digits: when the rest has no 万 place of its own, the 万 follows here.
-                if ((strNumber.Length == 6 || strNumber.Length == 7) && rest.Substring(0, rest.Length - 4).Trim('0') == "") result += "万";
+                if ((strNumber.Length == 6 || strNumber.Length == 7) && restNumber < 10000) result += "万";
                 // A rest of 0 adds nothing; a rest that begins with 0 gets one 零 before it.
                 if (restNumber > 0)
                 {
