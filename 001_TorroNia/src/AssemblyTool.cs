@@ -35,14 +35,13 @@ namespace TorroNia
 			{
 				foreach(Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 				{
-					Assembly ass = assembly as Assembly;
-					t = ass.GetType (className);
+					t = assembly.GetType (className);
 
 					// The cache is set only if the scan reaches the named assembly before finding
 					// the type.
-					if(cacheAssemblyName == ass.GetName().Name)
+					if(cacheAssemblyName == assembly.GetName().Name)
 					{
-						cacheAssembly = ass;
+						cacheAssembly = assembly;
 					}
 
 					if(t!=null)

@@ -72,7 +72,7 @@ namespace TorroNia
                     if (mbAry[i] is IMa)
                     {
                         IMa ima = mbAry[i] as IMa;
-                        maList.Add(mbAry[i] as IMa);
+                        maList.Add(ima);
                         ima.Init();
                     }
                 }

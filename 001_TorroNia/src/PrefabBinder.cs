@@ -31,7 +31,7 @@ namespace TorroNia
             for (int i = 0; i < BindingInfoList.Count; i++)
             {
                 bnd = BindingInfoList[i];
-                GameObject pfb = UnityEngine.Object.Instantiate(bnd.Prefab) as GameObject;
+                GameObject pfb = UnityEngine.Object.Instantiate(bnd.Prefab);
 
                 var trans = pfb.transform;
                 pfb.SetActive(true);

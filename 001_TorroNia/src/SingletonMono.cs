@@ -26,7 +26,6 @@ namespace TorroNia {
                     {
                         throw new Exception("Class type must could be instantiated. Don't use abstract or interface");
                     }
-                    var constructor = t.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 }
 
                 return instance;

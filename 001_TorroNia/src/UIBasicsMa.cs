@@ -36,7 +36,6 @@ namespace TorroNia
                 // the first show.
                 GameObject uiPanel = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(p));
         uiPanel.transform.SetParent (mUIRoot.transform, false);
-                RectTransform ui = uiPanel.GetComponent<RectTransform>();
                 result = uiPanel.GetComponent<BaseBasicsUI>();
                 mUIDic.Add(uiName, result);
                 // The panel is activated and named before OnInit so the init code sees a live,

@@ -135,7 +135,7 @@ namespace TorroNia
                 {
                     mUIDic[type].gameObject.SetActive(true);
                 }
-                return mUIDic[type] as T; ;
+                return mUIDic[type] as T;
             }
             BaseUI ui = CreateUI(type, arg);
 
