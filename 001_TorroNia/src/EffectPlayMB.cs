@@ -116,13 +116,13 @@ namespace TorroNia
         /// </summary>
         protected void FixedUpdate()
         {
-            CheckPaySus2();
+            CheckCompleteByTime();
         }
 
         /// <summary>
         /// 不准确
         /// </summary>
-        void CheckPaySus1()
+        void CheckCompleteByStop()
         {
             if (isPlay)
             {
@@ -155,7 +155,7 @@ namespace TorroNia
         /// Completion is time-based only: OnPlayComplete fires once, and the last OnPlayTime
         /// reports the final time.
         /// </summary>
-        void CheckPaySus2()
+        void CheckCompleteByTime()
         {
             if (isPlay)
             {

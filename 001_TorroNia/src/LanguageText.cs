@@ -29,8 +29,8 @@ namespace TorroNia
                 Debug.Log("缺少UILabel组件");
                 return;
             }
-            Text uQuest = gameObject.GetComponent<Text>();
-            uQuest.text = str;
+            Text text = gameObject.GetComponent<Text>();
+            text.text = str;
         }
     }
 }

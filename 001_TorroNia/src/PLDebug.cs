@@ -99,10 +99,10 @@ namespace TorroNia
                 }
 
                 // Duplicates are keyed on the hash of message and stack, so only a repeated report is skipped.
-                int sus = (condition + stackTrace).GetHashCode();
+                int hash = (condition + stackTrace).GetHashCode();
                 foreach (var item in errorRepetion)
                 {
-                    if (item == sus)
+                    if (item == hash)
                     {
                         return;
                     }
@@ -113,7 +113,7 @@ namespace TorroNia
                 ddx.devices = SystemInfo.deviceName;
 
                 // Recorded before sending, so a report is never retried.
-                errorRepetion.Add(sus);
+                errorRepetion.Add(hash);
 
                 SendHttp(JsonUtility.ToJson(ddx));
             }

@@ -95,15 +95,15 @@ namespace TorroNia
         void OnDrawGizmos()
         {
             // End of the drawn line: the hit point, or the end of the cast on a miss.
-            Vector3 brigin = this.origin + this.direction * this.currentHitDistance;
+            Vector3 lineEnd = this.origin + this.direction * this.currentHitDistance;
             Gizmos.color = Color.red;
-            Debug.DrawLine(origin, brigin);
+            Debug.DrawLine(origin, lineEnd);
 
             if (isSphereCast)
-                Gizmos.DrawWireSphere(brigin, sphereRadius);
+                Gizmos.DrawWireSphere(lineEnd, sphereRadius);
 
             if (isBoxCast)
-                Gizmos.DrawWireCube(brigin, halfExtens * 2);
+                Gizmos.DrawWireCube(lineEnd, halfExtens * 2);
         }
     }
 }

@@ -46,15 +46,15 @@ namespace TorroNia
             // those fields can appear more than once in the result.
             ary.AddRange(fieldarys);
 
-            Type T1 = t.BaseType;
-            while (T1 != null)
+            Type baseType = t.BaseType;
+            while (baseType != null)
             {
-                fieldarys = T1.GetFields(binding);
+                fieldarys = baseType.GetFields(binding);
                 ary.AddRange(fieldarys);
-                T1 = T1.BaseType;
+                baseType = baseType.BaseType;
                 // The loop stops after adding the fields of the class whose base is T, so T's own
                 // fields are never added. If T is not in the chain, the walk runs up to Object.
-                if (T1 != null && T1.FullName == typeof(T).FullName)
+                if (baseType != null && baseType.FullName == typeof(T).FullName)
                 {
                     break;
                 }
