@@ -10,7 +10,7 @@ public class DialogMa {
     /// </summary>
     private Dictionary<int, List<DialogData>> mDic = new Dictionary<int, List<DialogData>>();
 
-    private DialogData mCurId;//当前的对话
+    private DialogData mCurDialog;//当前的对话
 
     private List<DialogData> mCurDialogList;//当前的对话列表
 
@@ -71,7 +71,7 @@ public class DialogMa {
     public DialogData StartDialog(int guidId) {
         // Clearing the current node makes the next call return the group's first node, the first
         // Id met in the table.
-        mCurId = null;
+        mCurDialog = null;
         // The indexer throws KeyNotFoundException for a group that Init never saw.
         mCurDialogList = mDic[guidId];
         return NextDialog();
@@ -85,22 +85,22 @@ public class DialogMa {
     public DialogData NextDialog(int select = 0) {
         if (mCurDialogList.Count == 0)
             return null;
-        if (mCurId == null) {
-            mCurId = mCurDialogList[0];
-            return mCurId;
+        if (mCurDialog == null) {
+            mCurDialog = mCurDialogList[0];
+            return mCurDialog;
         }
         else {
 
             // select indexes the current node's choices; a value past their count throws. A NextId
             // of 0 ends the dialog.
-            int nextId = mCurId.DialogList[select].NextId;
+            int nextId = mCurDialog.DialogList[select].NextId;
             if (nextId == 0) {
                 return null;
             }
 
             for (int i = 0; i < mCurDialogList.Count; i++) {
                 if (mCurDialogList[i].Id == nextId) {
-                    mCurId = mCurDialogList[i];
+                    mCurDialog = mCurDialogList[i];
                     return mCurDialogList[i];
                 }
             }

@@ -41,22 +41,22 @@ namespace TorroNia
                     MonoBehaviour ui2 = ui as MonoBehaviour;
                     // activeSelf checks only the object's own flag, so a screen under an inactive
                     // parent still counts.
-                    bool uiNum = ui2.gameObject.activeSelf;
-                    Canvas t_CanvasMgr = ui2.GetComponent<Canvas>();
-                    if (uiNum && sortIndex < t_CanvasMgr.sortingOrder)
+                    bool isActive = ui2.gameObject.activeSelf;
+                    Canvas canvas = ui2.GetComponent<Canvas>();
+                    if (isActive && sortIndex < canvas.sortingOrder)
                     {
-                        sortIndex = t_CanvasMgr.sortingOrder;
+                        sortIndex = canvas.sortingOrder;
                         currentUI = ui2.gameObject;
                     }
                 }
                 else if (ui is GameObject)
                 {
                     GameObject ui2 = ui as GameObject;
-                    bool uiNum = ui2.activeSelf;
-                    Canvas t_CanvasMgr = ui2.GetComponent<Canvas>();
-                    if (uiNum && sortIndex < t_CanvasMgr.sortingOrder)
+                    bool isActive = ui2.activeSelf;
+                    Canvas canvas = ui2.GetComponent<Canvas>();
+                    if (isActive && sortIndex < canvas.sortingOrder)
                     {
-                        sortIndex = t_CanvasMgr.sortingOrder;
+                        sortIndex = canvas.sortingOrder;
                         currentUI = ui2;
                     }
                 }

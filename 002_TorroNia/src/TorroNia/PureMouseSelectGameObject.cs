@@ -83,9 +83,9 @@ namespace TorroNia
             }
 
             bool isMouse1 = Input.GetKeyUp(KeyCode.Mouse1);
-            bool isMouse2 = Input.GetKeyUp(KeyCode.Mouse0);
+            bool isMouse0 = Input.GetKeyUp(KeyCode.Mouse0);
 
-            if(isMouse2 || isMouse1)
+            if(isMouse0 || isMouse1)
             {
                 ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit, 500, layerMask))

@@ -63,19 +63,19 @@ namespace TorroNia
         {
         	// The second '/' segment is "panel" or "panel,timeline". For example, "a/Bag,open"
         	// shows Bag with "open". Fewer than two segments does nothing.
-        	string[] _sc = address.Split('/');
-			if (_sc.Length < 2)
+        	string[] segments = address.Split('/');
+			if (segments.Length < 2)
             {
                 return;
             }
-			string[] result = _sc[1].Split(',');
+			string[] result = segments[1].Split(',');
 			string panel = result[0];
-			string timelierIn = null;
+			string timeline = null;
 			// A timeline is taken only when there are exactly two comma parts.
 			if (result.Length == 2)
-			timelierIn = result[1];
+			timeline = result[1];
 			
-			UIMa.ShowUI(panel,timelierIn);
+			UIMa.ShowUI(panel,timeline);
 			// Only one search runs at a time; a new address cancels the previous wait.
 			if (findUICoroutine != null)
 			{
@@ -89,16 +89,16 @@ namespace TorroNia
 		private IEnumerator FindUIIE()
         {
 			
-			GuideItem curGuid = Singleton<GuideMa>.I.curGuide;
-			if (curGuid != null && curGuid.eventId != 0)
+			GuideItem curGuide = Singleton<GuideMa>.I.curGuide;
+			if (curGuide != null && curGuide.eventId != 0)
             {
 				yield return new WaitUntil(WaitUntilEvent);
 				// Cleared again so the next guide waits for a fresh event.
 				waitEvent = false;
 			}
-			if (curGuid != null && curGuid.findControlInterval > 0)
+			if (curGuide != null && curGuide.findControlInterval > 0)
 			{
-				yield return new WaitForSeconds(curGuid.findControlInterval);
+				yield return new WaitForSeconds(curGuide.findControlInterval);
 			}
             yield return null;
         }
