@@ -51,9 +51,9 @@ public class DialogMa {
             }
         }
         foreach (List<DialogData> dialogs in mDic.Values) {
-            foreach (var meta in dialogs) {
-                if (meta.DialogList != null) {
-                    meta.DialogList.Sort((x, y) => x.Id - y.Id);
+            foreach (var dialog in dialogs) {
+                if (dialog.DialogList != null) {
+                    dialog.DialogList.Sort((x, y) => x.Id - y.Id);
                 }
             }
         }
